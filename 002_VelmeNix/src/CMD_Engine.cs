@@ -1,0 +1,3 @@
+public delegate void AudioDelegate();
+public delegate void MessageDelegate(byte message);
+public delegate void PeerCloseCallback();

@@ -1,0 +1,9 @@
+namespace VelmeNix.Plugin
+{
+    public class PluginManager
+    {
+        public PluginManager()
+        {
+        }
+    }   
+}

@@ -1,0 +1,16 @@
+namespace CommonUIManaged.Engine
+{
+	/// <summary>
+	/// Summary description for Configuration.
+	/// </summary>
+	public class Configuration
+	{
+		/// <summary>
+		/// Has no state or behaviour of its own.
+		/// </summary>
+		public Configuration() 
+		{
+
+		}
+	}
+}
