@@ -6,7 +6,6 @@ using CommonUIManaged;
 using CommonUIManaged.Utility;
 using CommonUIManaged.UIObjects;
 using CommonUIManaged.Engine;
-using CommonUIManaged.D3DAppControls;
 using CommonUIManaged.PlugIn;
 
 using VelmeNix.App;

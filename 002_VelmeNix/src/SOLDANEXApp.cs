@@ -11,16 +11,14 @@ using System.Runtime.InteropServices;
 
 using CommonUIManaged;
 using CommonUIManaged.Engine;
-using CommonUIManaged.Engine.Category;
+using static CommonUIManaged.Engine.Category;
 using CommonUIManaged.UIObjects;
 using CommonUIManaged.Utility;
 
 
 using VelmeNix.App;
 using VelmeNix.Panes;
-using CommonUIManaged.Utility.RegistryToolkit;
 
-using RemoteCtrl.Nevis445;
 using RemoteCtrl;
 using VelmeNix.Plugin;
 
@@ -31,8 +29,7 @@ using VelmeNix.Plugin;
 public class SOLDANEXApp : D3DApp
 {
     /// <summary>
-    /// Returns the static field app; nothing in this class assigns it, so it stays null unless set
-    /// elsewhere.
+    /// Returns the static field app, which the constructor sets.
     /// </summary>
     public static SOLDANEXApp theSOLDANEXApp
     {
@@ -40,6 +37,28 @@ public class SOLDANEXApp : D3DApp
         {
             return SOLDANEXApp.app;
         }
+    }
+
+    /// <summary>
+    /// The base constructor has built the form. The skin is opened in the install language before
+    /// the plug-in app, since its categories and plug-in descriptions read skin strings.
+    /// </summary>
+    public SOLDANEXApp(string[] args) : base(args)
+    {
+        app = this;
+        m_strLang = ConvertLang(SettingArgu.BuildSetting_InstallLangID);
+        resourceManager = new ResourceManager(m_executablePath + "\\skin\\SOLDANEX.skn", m_strLang);
+        // View.xml and the VelmeNix panes name types of this assembly.
+        resourceManager[0].RegisterAssembly(typeof(SOLDANEXApp).Assembly);
+        m_firstPane = "MainMenuPane.xml";
+
+        m_soldanexPluginApp = new SOLDANEXPluginApp(args);
+        PluginApp = m_soldanexPluginApp;
+        GetCommandLine(args);
+
+        this.KeyDown += new KeyEventHandler(OnPrivateKeyDown);
+        this.KeyUp += new KeyEventHandler(OnPrivateKeyUp);
+        cur_scr = Screen.FromHandle(this.Handle);
     }
 
     /// <summary>

@@ -19,6 +19,7 @@ using SystemInfo;
 using AuthoringConfiguration;
 using System.Threading;
 using System.Runtime.CompilerServices;
+using Rectangle = System.Drawing.Rectangle;
 
 namespace CommonUIManaged
 {
@@ -473,7 +474,7 @@ namespace CommonUIManaged
 		}
 		public virtual void InitConfiguration() {
 			string filename1=m_executablePath+"\\"+"pconfig.dcf";
-			m_pconfig = new Configuration(filename1);
+			m_pconfig = new AuthoringConfiguration.Configuration(filename1);
 		}
 		public void LoadSelectedPlugin(int i) { 
 		}

@@ -1,6 +1,5 @@
 using System;
 using Microsoft.DirectX.Direct3D;
-using CommonUIManaged.FileDesc;
 using CommonUIManaged.UIObjects;
 using CommonUIManaged.Engine;
 using CommonUIManaged;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using Microsoft.DirectX.Direct3D;
-using CommonUIManaged.FileDesc;
 using CommonUIManaged.PlugIn;
-using CommonUIManaged.Policy;
 using CommonUIManaged.UIObjects;
 using CommonUIManaged.Engine;
 using CommonUIManaged;

@@ -1,8 +1,6 @@
 using System.Collections;
 using Microsoft.DirectX.Direct3D;
-using CommonUIManaged.FileDesc;
 using CommonUIManaged.PlugIn;
-using CommonUIManaged.Policy;
 using CommonUIManaged.UIObjects;
 using CommonUIManaged.Engine;
 using CommonUIManaged;

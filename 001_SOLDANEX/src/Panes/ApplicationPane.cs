@@ -4,8 +4,6 @@ using System.Collections;
 using CommonUIManaged;
 using CommonUIManaged.UIObjects;
 using CommonUIManaged.Engine;
-using CommonUIManaged.FileDesc;
-using CommonUIManaged.Policy;
 using CommonUIManaged.PlugIn;
 using CommonUIManaged.Utility;
 
@@ -30,7 +28,7 @@ namespace SOLDANEX.Panes
 				LocationKey	key = D3DApp.theApp.CurrentLocation;
 				ArrayList	keys=null;
 				// keys is filled as an out value parallel to plugins.
-				ArrayList	plugins = SOLDANEXApp.theSOLDANEXApp.SOLDANEXPluginApp.CheckForHandlingPlugins(key.Page, key.Action, out keys);
+				ArrayList	plugins = SOLDANEXApp.theSOLDANEXApp.SOLDANEXPluginApp.CheckForHandlingPlugins(key.Page, key.Action, out keys, null);
 				// Plugins goes first, because setting LocationKeys builds the buttons from it.
 				list.Plugins = plugins;
 

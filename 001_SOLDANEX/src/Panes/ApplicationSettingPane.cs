@@ -1,5 +1,4 @@
 using CommonUIManaged;
-using CommonUIManaged.FileDesc;
 using CommonUIManaged.PlugIn;
 using CommonUIManaged.UIObjects;
 using CommonUIManaged.Utility;

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using Microsoft.DirectX.Direct3D;
-using CommonUIManaged.FileDesc;
-using CommonUIManaged.Policy;
 using CommonUIManaged.PlugIn;
 using CommonUIManaged.UIObjects;
 using CommonUIManaged;
@@ -30,7 +28,7 @@ namespace SOLDANEX.Panes
             ArrayList list;
             ArrayList  list2 = null;
             // list2 receives the matching location keys, but only the plug-in list is used here.
-            list = app.CheckForHandlingPlugins(id, actionid, out list2);
+            list = app.CheckForHandlingPlugins(id, actionid, out list2, null);
             // If no plug-in handles the location, nothing is opened and the pane just loads.
             if (list.Count > 0)
             {

@@ -5,7 +5,6 @@ using CommonUIManaged.UIObjects;
 using CommonUIManaged.Utility;
 
 using CommonUIManaged.Engine;
-using CommonUIManaged.Storage;
 
 using System.Collections.Specialized;
 using System.Xml;

@@ -6,7 +6,6 @@ using VelmeNix;
 using VelmeNix.Controls;
 using VelmeNix.Panes;
 using VelmeNix.App;
-using VelmeNix.Backgrounds;
 
 using CommonUIManaged;
 using CommonUIManaged.Engine;
@@ -61,7 +60,7 @@ namespace SOLDANEX.Panes
 			if(m_settings != null)
 			{
 				m_settings.CategoryID = Category.CategoryID.mainMenus;
-				m_settings.VerbID = LocationKey.Verb.Setting;
+				m_settings.VerbID = LocationKey.Verb.SETTINGS;
 				m_settings.Click+=new EventHandler(OnSettings);
 				m_settings.SelectionKey +=new KeyEventHandler(OnSettings);
 			}
@@ -103,7 +102,7 @@ namespace SOLDANEX.Panes
 			if(m_help != null)
 			{
 				m_help.CategoryID = Category.CategoryID.mainMenus;
-				m_help.VerbID = LocationKey.Verb.Help;
+				m_help.VerbID = LocationKey.Verb.HELP;
 				m_help.Click+=new EventHandler(OnHelp);
 				m_help.SelectionKey +=new KeyEventHandler(OnHelp);
 			}

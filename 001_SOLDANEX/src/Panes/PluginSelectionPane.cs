@@ -2,7 +2,6 @@ using CommonUIManaged;
 using CommonUIManaged.PlugIn;
 using CommonUIManaged.Utility;
 using CommonUIManaged.Engine;
-using CommonUIManaged.Engine.Category;
 
 using CommonUIManaged.UIObjects;
 using System;
@@ -11,7 +10,6 @@ using System.Xml;
 
 using SOLDANEX.Controls;
 using VelmeNix;
-using VelmeNix.Util;
 using VelmeNix.Panes;
 
 namespace SOLDANEX.Panes

@@ -7,13 +7,11 @@ using System.Collections.Specialized;
 using Microsoft.DirectX.Direct3D;
 using CommonUIManaged.UIObjects;
 using CommonUIManaged.Engine;
-using CommonUIManaged.D3DAppControls;
 using CommonUIManaged.PlugIn;
 using CommonUIManaged;
 
 using SOLDANEX;
 using VelmeNix.App;
-using VelmeNix.Util;
 using VelmeNix.Panes;
 using CommonUIManaged.Utility;
 

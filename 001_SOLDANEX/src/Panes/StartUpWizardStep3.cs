@@ -4,7 +4,6 @@ using System.Collections.Specialized;
 
 using CommonUIManaged.UIObjects;
 using CommonUIManaged.Utility;
-using CommonUIManaged.D3DAppControls;
 using CommonUIManaged.Engine;
 
 using VelmeNix.Panes;

@@ -2,7 +2,7 @@ using System.Collections;
 
 using CommonUIManaged;
 using CommonUIManaged.Engine;
-using CommonUIManaged.Engine.Category;
+using static CommonUIManaged.Engine.Category;
 
 namespace VelmeNix.App
 {
@@ -98,7 +98,7 @@ namespace VelmeNix.App
 
 
 			generalCategory.CategoryID = CategoryID.General;
-			settingCategory.CategoryID = CategoryID.Settings;
+			settingCategory.CategoryID = CategoryID.SETTINGS;
 			
 			AddHelpCategory(generalCategory);
 

@@ -11,7 +11,6 @@ using CommonUIManaged;
 using CommonUIManaged.UIObjects;
 using CommonUIManaged.PlugIn;
 using CommonUIManaged.Engine;
-using CommonUIManaged.TextEdit;
 using CommonUIManaged.Utility;
 using CommonUIManaged.Utility.InputToolKit;
 using VelmeNix.Panes;
@@ -20,7 +19,7 @@ using Cursor = CommonUIManaged.Utility.InputToolKit.Cursor;
 
 namespace VelmeNix.App
 {
-	public class SOLDANEXView : View
+	public class SOLDANEXView : CommonUIManaged.UIObjects.View
 	{
 		protected TransPane transPane = null;
         protected ControlPane controlPane = null;
@@ -524,7 +523,7 @@ namespace VelmeNix.App
 
 		public void LaunchPictures()
 		{
-            D3DApp.theApp.CurrentLocation = new LocationKey(CommonUIManaged.Engine.Category.CategoryID.PHOTO_ROOT_ID, LocationKey.Verb.ANY);
+            D3DApp.theApp.CurrentLocation = new LocationKey(CommonUIManaged.Engine.Category.CategoryID.PICTURES, LocationKey.Verb.ANY);
 			SOLDANEXPluginApp plugApp = SOLDANEXApp.theSOLDANEXApp.SOLDANEXPluginApp;
 			plugApp.LoadPluginDllOfType("MyPictures.MyPicturesPlugIn", null);
 
@@ -533,7 +532,7 @@ namespace VelmeNix.App
 
 		public void LaunchMusic(string argument)
 		{
-			D3DApp.theApp.CurrentLocation = new LocationKey(CommonUIManaged.Engine.Category.CategoryID.MUSIC_ROOT_ID, LocationKey.Verb.ANY);
+			D3DApp.theApp.CurrentLocation = new LocationKey(CommonUIManaged.Engine.Category.CategoryID.MUSIC, LocationKey.Verb.ANY);
 			SOLDANEXPluginApp plugApp = SOLDANEXApp.theSOLDANEXApp.SOLDANEXPluginApp;
 			plugApp.LoadPluginDllOfType("MyMusic.MyMusicPlugin", argument);
 			SelectToolbarButton("toolbar.music");
@@ -541,7 +540,7 @@ namespace VelmeNix.App
 
 		public void LaunchMovies(string argument)
 		{
-			D3DApp.theApp.CurrentLocation = new LocationKey(CommonUIManaged.Engine.Category.CategoryID.VIDEO_ROOT_ID, LocationKey.Verb.ANY);
+			D3DApp.theApp.CurrentLocation = new LocationKey(CommonUIManaged.Engine.Category.CategoryID.MOVIES, LocationKey.Verb.ANY);
 			SOLDANEXPluginApp plugApp = SOLDANEXApp.theSOLDANEXApp.SOLDANEXPluginApp;
 			plugApp.LoadPluginDllOfType("MyVideos.MyVideosPlugin", argument);
 			SelectToolbarButton("toolbar.movie");
@@ -549,7 +548,7 @@ namespace VelmeNix.App
 
 		public void LaunchDVD(string argument)
 		{
-			D3DApp.theApp.CurrentLocation = new LocationKey(CommonUIManaged.Engine.Category.CategoryID.VIDEO_ROOT_ID, LocationKey.Verb.ANY);
+			D3DApp.theApp.CurrentLocation = new LocationKey(CommonUIManaged.Engine.Category.CategoryID.MOVIES, LocationKey.Verb.ANY);
 			// Both the shared player and the app's own player are stopped before the DVD plugin
 			// loads. Only stopping the app's player also returns to the previous pane.
 			if(D3DApp.Player != null)
@@ -566,13 +565,13 @@ namespace VelmeNix.App
 
 		public void LaunchApplications()
 		{
-			D3DApp.theApp.CurrentLocation = new LocationKey(CommonUIManaged.Engine.Category.CategoryID.APPLICATIONS_ROOT_ID, LocationKey.Verb.ANY);
+			D3DApp.theApp.CurrentLocation = new LocationKey(CommonUIManaged.Engine.Category.CategoryID.APPLICATIONS, LocationKey.Verb.ANY);
             SOLDANEXApp.theSOLDANEXApp.SetActivePane("ApplicationsPane.xml");
 			SelectToolbarButton("toolbar.app");
 		}
 		public void LaunchExtras()
 		{
-			D3DApp.theApp.CurrentLocation = new LocationKey(CommonUIManaged.Engine.Category.CategoryID.EXTRAS_ROOT_ID, LocationKey.Verb.ANY);
+			D3DApp.theApp.CurrentLocation = new LocationKey(CommonUIManaged.Engine.Category.CategoryID.EXTRAS, LocationKey.Verb.ANY);
 			LocationKey location = D3DApp.theApp.CurrentLocation;
             ArrayList launchPlugins = new ArrayList();
 			ArrayList pluginArguments;
@@ -601,9 +600,9 @@ namespace VelmeNix.App
 			{
 				// Only the photo, video and music sections have their own settings category to
 				// open. Other locations show the default settings.
-				if (CommonUIManaged.Engine.Category.CategoryID.PHOTO_ROOT_ID == D3DApp.theApp.CurrentLocation.Page ||
-					CommonUIManaged.Engine.Category.CategoryID.VIDEO_ROOT_ID == D3DApp.theApp.CurrentLocation.Page ||
-					CommonUIManaged.Engine.Category.CategoryID.MUSIC_ROOT_ID == D3DApp.theApp.CurrentLocation.Page)
+				if (CommonUIManaged.Engine.Category.CategoryID.PICTURES == D3DApp.theApp.CurrentLocation.Page ||
+					CommonUIManaged.Engine.Category.CategoryID.MOVIES == D3DApp.theApp.CurrentLocation.Page ||
+					CommonUIManaged.Engine.Category.CategoryID.MUSIC == D3DApp.theApp.CurrentLocation.Page)
 				{
 					pane.LoadSettingCategory(D3DApp.theApp.CurrentLocation.Page);
 				}
@@ -637,7 +636,7 @@ namespace VelmeNix.App
 					// At the root location, or with no location, help shows the general category
 					// list. Elsewhere it opens help for the current section.
 					if (null != D3DApp.theApp.CurrentLocation &&
-						CommonUIManaged.Engine.Category.CategoryID.RIA_ROOT_ID != 
+						CommonUIManaged.Engine.Category.CategoryID.HOME != 
 						D3DApp.theApp.CurrentLocation.Page)
 					{
 						helpPane.LoadCategoryHelp(
@@ -680,7 +679,7 @@ namespace VelmeNix.App
 		public override void ShowHomePane()
 		{
 			base.ShowHomePane();
-			D3DApp.theApp.CurrentLocation = new LocationKey(CommonUIManaged.Engine.Category.CategoryID.RIA_ROOT_ID, LocationKey.Verb.ANY);
+			D3DApp.theApp.CurrentLocation = new LocationKey(CommonUIManaged.Engine.Category.CategoryID.HOME, LocationKey.Verb.ANY);
 		}
 
 		public override void SetTransPanVisible(bool bVisible)
@@ -750,7 +749,7 @@ namespace VelmeNix.App
 					// should be playing in the harmony control.
 					BackManager.theBackManager.BackToLast();
 					
-					D3DApp.theApp.CurrentLocation = new LocationKey(CommonUIManaged.Engine.Category.CategoryID.RIA_ROOT_ID, LocationKey.Verb.ANY);
+					D3DApp.theApp.CurrentLocation = new LocationKey(CommonUIManaged.Engine.Category.CategoryID.HOME, LocationKey.Verb.ANY);
 					break;
 				default:
 					break;

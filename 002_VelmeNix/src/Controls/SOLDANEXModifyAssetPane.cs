@@ -29,7 +29,7 @@ namespace VelmeNix.Controls
 			if(m_advanced!=null)
 			{
 				m_advanced.Click += new EventHandler(OnAdvanced);
-				m_advanced.VerbID = LocationKey.Verb.LK_ADVANCED;
+				m_advanced.VerbID = LocationKey.Verb.ADVANCED_EDIT;
 			}
 		}
 

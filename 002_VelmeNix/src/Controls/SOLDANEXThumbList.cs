@@ -104,10 +104,10 @@ namespace VelmeNix.Controls
 			switch (type)
 			{
 				case ThumbListSortType.SortNameAscend:
-					this.SortAction(SortType.AssetName, true);
+					this.SortAction(SortType.ByName, true);
 					break;
 				case ThumbListSortType.SortDateDescend:
-					this.SortAction(SortType.ModifiedTime, false);
+					this.SortAction(SortType.ByDate, false);
 					break;
 			}
 		}

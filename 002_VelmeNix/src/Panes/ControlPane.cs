@@ -12,10 +12,10 @@ using Timer = System.Threading.Timer;
 using Button = CommonUIManaged.UIObjects.Button;
 using Bitmap = CommonUIManaged.UIObjects.Bitmap;
 using ProgressBar = CommonUIManaged.UIObjects.ProgressBar;
-using View = CommonUIManaged.UIObjects.View;
 
 namespace VelmeNix.Panes
 {
+    using View = CommonUIManaged.UIObjects.View;
     /// <summary>
     /// Transport pane bound to the player's Experience. It subscribes to state and progress changes
     /// in its constructor and maps each state onto the visibility and enabled flags of the
@@ -48,7 +48,7 @@ namespace VelmeNix.Panes
 
                 CommonUIManaged.UIObjects.Button button;
                 // update the play and pause button.
-                if (m_controlState == Experience.State.PLAY)
+                if (m_controlState == Experience.State.Playing)
                 {
                     // The as-casts here are not null-checked, so each of these button ids must
                     // exist in the pane's layout or the setter throws.
@@ -94,7 +94,7 @@ namespace VelmeNix.Panes
                     // don't believe we have a rew and ff buttons.
                 }
                 // revert to the behavior of the current system.
-                if (m_controlState == Experience.State.PAUSE)
+                if (m_controlState == Experience.State.Paused)
                 {
                     // In PAUSE, play and pause swap visibility and track skip is disabled. Play's
                     // Enabled flag is not touched here, so it keeps whatever an earlier state set.
@@ -118,7 +118,7 @@ namespace VelmeNix.Panes
                 }
 
                 // revert to the behavior of the current system.
-                if (m_controlState == Experience.State.STOP || m_controlState == Experience.State.DIRECTEXEC)
+                if (m_controlState == Experience.State.Stopped || m_controlState == Experience.State.DIRECTEXEC)
                 {
                     // STOP and DIRECTEXEC share one layout: only play is shown and enabled, and
                     // stop and both skip buttons are disabled.

@@ -61,7 +61,7 @@ namespace VelmeNix.Panes {
         /// Any state other than Playing, or no player at all, hides the panel.
         /// </summary>
         private void Update(AudioPlayer.AudioPlayerState state) {
-            if((state != AudioPlayer.AudioPlayerState.Playing) || (D3DApp.Player == null)) {
+            if((state != AudioPlayer.AudioPlayerState.ePlaying) || (D3DApp.Player == null)) {
                 Visible = false;
                 return;
             }
@@ -78,7 +78,7 @@ namespace VelmeNix.Panes {
                 return;
             }
 
-            SOLDANEXView view = SOLDANEXApp.theSOLDANEXApp.View;
+            SOLDANEXView view = SOLDANEXApp.theSOLDANEXApp.View as SOLDANEXView;
 
             this.Visible = true;
             DirectUITexture cover = track.Cover;

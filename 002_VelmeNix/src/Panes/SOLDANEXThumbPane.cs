@@ -163,14 +163,14 @@ namespace VelmeNix.Panes {
             string name = String.Format(ResourceManager.theResourceManager.GetString(0, "title.no.directory.exist"), path);
             if(Directory.Exists(HomeDirectory)) {
                 CommonUIManaged.UIObjects.MessageBox.Show(name, null,
-                    CommonUIManaged.UIObjects.MessageBox.SOLDANEXMessageBoxButtons.Ok,
+                    CommonUIManaged.UIObjects.MessageBox.SOLDANEXMessageBoxButtons.OK,
                     0);
                 m_list.CurrentPath = HomeDirectory;
                 m_list.Redraw();
             } else {
                 name = String.Format(ResourceManager.theResourceManager.GetString(0, "title.no.home.directory"), path);
                 CommonUIManaged.UIObjects.MessageBox.Show(name, null,
-                    CommonUIManaged.UIObjects.MessageBox.SOLDANEXMessageBoxButtons.Ok,
+                    CommonUIManaged.UIObjects.MessageBox.SOLDANEXMessageBoxButtons.OK,
                     0);
                 System.Windows.Forms.Application.Exit();
             }
@@ -182,7 +182,7 @@ namespace VelmeNix.Panes {
         protected virtual void NoFileExistinList(String path) {
             string name = String.Format(ResourceManager.theResourceManager.GetString(0, "title.no.file.exist"), path);
             CommonUIManaged.UIObjects.MessageBox.Show(name, null,
-                CommonUIManaged.UIObjects.MessageBox.SOLDANEXMessageBoxButtons.Ok,
+                CommonUIManaged.UIObjects.MessageBox.SOLDANEXMessageBoxButtons.OK,
                 0);
             m_list.Redraw();
             m_nViewManager.Reload();

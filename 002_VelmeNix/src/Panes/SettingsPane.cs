@@ -72,7 +72,7 @@ namespace VelmeNix.Panes
 
             if (m_settingCatList != null)
             {
-                m_currentCategory = Category.CategoryID.SETTING_CATEGORY_GENERAL;
+                m_currentCategory = Category.CategoryID.General;
                 m_settingCatList.Settings = CommonUIManaged.D3DApp.theApp.PluginApp.Settings;
                 m_settingCatList.Owner = this;
             
@@ -140,22 +140,22 @@ namespace VelmeNix.Panes
       
         public void OnGeneralClick(Object sender, System.EventArgs e)
         {
-            FindAndSelectCategory( Category.CategoryID.SETTING_CATEGORY_GENERAL );
+            FindAndSelectCategory( Category.CategoryID.General );
         }
 
         public void OnMusicClick(Object sender, System.EventArgs e)
         {
-            FindAndSelectCategory( Category.CategoryID.SETTING_CATEGORY_MUSIC );
+            FindAndSelectCategory( Category.CategoryID.MUSIC );
         }
 
         public void OnPicturesClick(Object sender, System.EventArgs e)
         {
-            FindAndSelectCategory( Category.CategoryID.SETTING_CATEGORY_PHOTOS );
+            FindAndSelectCategory( Category.CategoryID.PICTURES );
         }
 
         public void OnMoviesClick(Object sender, System.EventArgs e)
         {
-            FindAndSelectCategory( Category.CategoryID.SETTING_CATEGORY_MOVIE );
+            FindAndSelectCategory( Category.CategoryID.MOVIES );
         }
 
         private void FindAndSelectCategory( Category.CategoryID catID )
@@ -191,15 +191,15 @@ namespace VelmeNix.Panes
             switch (catID)
             {
 
-                case Category.CategoryID.SETTING_CATEGORY_PHOTOS:
+                case Category.CategoryID.PICTURES:
                     m_settingCatList.SelectSettingItem(2);
                     break;
 
-                case Category.CategoryID.SETTING_CATEGORY_MOVIE:
+                case Category.CategoryID.MOVIES:
                     m_settingCatList.SelectSettingItem(3);
                     break;
 
-                case Category.CategoryID.SETTING_CATEGORY_MUSIC:
+                case Category.CategoryID.MUSIC:
                     m_settingCatList.SelectSettingItem(1);
                     break;    
             }

@@ -56,7 +56,7 @@ namespace VelmeNix.Panes
 			logobtn = this["toolbar.dell"] as Button;
 			// Only one of maximize/restore is ever shown. The startup setting decides which one
 			// shows first, and OnMaximize swaps them afterwards.
-			if (Engine.GetSettingValue.StartUpFullScreen)
+			if (CommonUIManaged.Engine.GetSettingValue.StartUpFullScreen)
 			{
 				maximizebtn.Visible = false;
 				restorebtn.Visible = true;
@@ -125,7 +125,7 @@ namespace VelmeNix.Panes
 				return;
 			}
 
-			View v = this.UIParent as View;
+			CommonUIManaged.UIObjects.View v = this.UIParent as CommonUIManaged.UIObjects.View;
 			Button button = o as Button;
 			if (button != null)
 			{
@@ -219,7 +219,7 @@ namespace VelmeNix.Panes
 		{
 			// The display mode is restored before the message loop ends, so the screen does not
 			// stay in the app's resolution after exit.
-			Engine.DisplayProperty.RestoreDisplayMode();			
+			CommonUIManaged.Engine.DisplayProperty.RestoreDisplayMode();			
 			System.Windows.Forms.Application.Exit();
 		}
 		/// <summary>

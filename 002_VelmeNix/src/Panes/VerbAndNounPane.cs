@@ -96,23 +96,23 @@ namespace VelmeNix.Panes {
         /// </summary>
         protected virtual void MapVerbs() {
             if(m_acquire != null)
-                m_acquire.VerbID = CommonUIManaged.PlugIn.LocationKey.Verb.Acquire;
+                m_acquire.VerbID = CommonUIManaged.PlugIn.LocationKey.Verb.ACQUIRE;
             if(m_playall != null)
-                m_playall.VerbID = CommonUIManaged.PlugIn.LocationKey.Verb.Play;
+                m_playall.VerbID = CommonUIManaged.PlugIn.LocationKey.Verb.PLAYALL;
 
             if(m_edit != null)
-                m_edit.VerbID = CommonUIManaged.PlugIn.LocationKey.Verb.Edit;
+                m_edit.VerbID = CommonUIManaged.PlugIn.LocationKey.Verb.EDIT;
             if(m_export != null)
-                m_export.VerbID = CommonUIManaged.PlugIn.LocationKey.Verb.Export;
+                m_export.VerbID = CommonUIManaged.PlugIn.LocationKey.Verb.EXPORT;
             if(m_reserved != null)
-                m_reserved.VerbID = CommonUIManaged.PlugIn.LocationKey.Verb.Reserved;
+                m_reserved.VerbID = CommonUIManaged.PlugIn.LocationKey.Verb.RESERVED;
 
             if(m_settings != null)
-                m_settings.VerbID = CommonUIManaged.PlugIn.LocationKey.Verb.Settings;
+                m_settings.VerbID = CommonUIManaged.PlugIn.LocationKey.Verb.SETTINGS;
             if(m_help != null)
-                m_help.VerbID = CommonUIManaged.PlugIn.LocationKey.Verb.Help;
+                m_help.VerbID = CommonUIManaged.PlugIn.LocationKey.Verb.HELP;
             if(m_services != null)
-                m_services.VerbID = CommonUIManaged.PlugIn.LocationKey.Verb.Services;
+                m_services.VerbID = CommonUIManaged.PlugIn.LocationKey.Verb.SERVICES;
         }
 
         /// <summary>

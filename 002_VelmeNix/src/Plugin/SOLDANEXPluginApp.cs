@@ -116,7 +116,7 @@ namespace VelmeNix.Plugin
 		/// return, keys[i] is the location key for plugins[i]. Both lists are always created, so
 		/// they are empty rather than null when nothing matches.
 		/// </summary>
-		public ArrayList CheckForHandlingPlugins( Category.CategoryID categoryID, LocationKey.Verb verbID, out ArrayList keys, UIObjects.Pane callingPane )
+		public ArrayList CheckForHandlingPlugins( Category.CategoryID categoryID, LocationKey.Verb verbID, out ArrayList keys, Pane callingPane )
 		{
 			bool localKeyAdded = false;
 			keys = new ArrayList();
@@ -133,7 +133,7 @@ namespace VelmeNix.Plugin
 
 						// This is important for classic plugins, since we don't know their Actions.
 						// See if this plugin has a method or event to define its actions.
-						if( dll.LocationKey.Page == categoryID || dll.LocationKey.Page == Category.CategoryID.CAT_HOME)
+						if( dll.LocationKey.Page == categoryID || dll.LocationKey.Page == Category.CategoryID.HOME)
 						{
 							// Check for classic (non SOLDANEXPlugIn) assemblies...
 							if( dll.AssemblyID == -1)
@@ -194,7 +194,7 @@ namespace VelmeNix.Plugin
 			// When the picture page asks to launch and a plugin of the type with this prefix is
 			// among the handlers, it replaces all other handlers. Keys are reset to a single fresh
 			// key that is not marked Handled.
-			if( categoryID == Category.CategoryID.CAT_MY_PICTURES && verbID == LocationKey.Verb.VERB_LAUNCH )
+			if( categoryID == Category.CategoryID.PICTURES && verbID == LocationKey.Verb.VERB_LAUNCH )
 			{
 				foreach( SOLDANEXPlugInDll plug in plugins )
 				{
@@ -467,7 +467,7 @@ namespace VelmeNix.Plugin
 						SOLDANEXPlug.LoadBeforeHelp = true;
 				}
 
-				Category.CategoryID catID = Category.CategoryID.CAT_INVALID;
+				Category.CategoryID catID = Category.CategoryID.NONE;
 				Category matchesCategory = null;
 				LocationKey key = null;
 				strNodeName = "Plugin/LocationKey";
@@ -491,7 +491,7 @@ namespace VelmeNix.Plugin
 							if( attrib != null )
 							{
 								int iAction = System.Xml.XmlConvert.ToInt32(attrib.Value);
-								LocationKey.Verb verb = LocationKey.Verb.VERB_INVALID;
+								LocationKey.Verb verb = LocationKey.Verb.NONE;
 								// An action outside the accepted range leaves Action at the
 								// LocationKey default.
 								if(	GetMatchingAction( iAction, out verb ) )
@@ -728,11 +728,11 @@ namespace VelmeNix.Plugin
 							String strfile = plugin.Location.ToLower();
 							if( strfile.EndsWith("mydvd.exe") )
 							{
-								if( plugin.LocationKey.Action == LocationKey.Verb.VERB_EDIT
+								if( plugin.LocationKey.Action == LocationKey.Verb.EDIT
 									|| plugin.LocationKey.Action == LocationKey.Verb.VERB_BURN
 									)
 								{
-									if( plugin.LocationKey.Page == Category.CategoryID.CAT_MY_VIDEOS )
+									if( plugin.LocationKey.Page == Category.CategoryID.MOVIES )
 									{
 										// Mode 1 starts the disc tool for video discs and takes
 										// the video-disc type and project settings; mode 0 below
@@ -740,7 +740,7 @@ namespace VelmeNix.Plugin
 										int iMode = 1;
 										monitor = new MyDVDProcessMonitor(plugin.Location, SettingArgu.GeneralSetting_VideoDisc_DiscType, SettingArgu.GeneralSetting_VideoDisc_PrjType, iMode);
 									}
-									else if( plugin.LocationKey.Page == Category.CategoryID.CAT_MY_PICTURES )
+									else if( plugin.LocationKey.Page == Category.CategoryID.PICTURES )
 									{
 										int iMode = 0;
 										monitor = new MyDVDProcessMonitor(plugin.Location, SettingArgu.GeneralSetting_PictureDisc_DiscType, SettingArgu.GeneralSetting_PictureDisc_PrjType, iMode);
@@ -875,15 +875,15 @@ namespace VelmeNix.Plugin
 			string strSettingsString = ResourceManager.theResourceManager.GetString( ResourceManager.RESOURCE_TYPE.RT_STRING, "category.settings" );
 			string strHelpString = ResourceManager.theResourceManager.GetString( ResourceManager.RESOURCE_TYPE.RT_STRING, "category.help" );
 
-			Category categoryHome	   = new Category(strHomeString, false, false, false, Category.CategoryID.CAT_HOME);
-			Category categoryMusic     = new Category(strMyMusicString, false, false, false, Category.CategoryID.CAT_MY_MUSIC);
-			Category categoryPictures  = new Category(strMyPicturesString, false, false, false, Category.CategoryID.CAT_MY_PICTURES);
-			Category categoryVideos    = new Category(strMyMoviesString, false, false, false, Category.CategoryID.CAT_MY_VIDEOS);
-			Category categoryReserved  = new Category(strReservedString, false, false, false, Category.CategoryID.CAT_RESERVED);
-			Category categoryAdvanced  = new Category(strAdvancedString, false, false, false, Category.CategoryID.CAT_APPLICATIONS);
-			Category categoryApps	   = new Category(strNoCategoryString, false, false, false, Category.CategoryID.CAT_NO_CATEGORY);
-			Category categorySettings  = new Category(strSettingsString, false, false, false, Category.CategoryID.CAT_SETTINGS);
-			Category categoryHelp      = new Category(strHelpString, false, false, true, Category.CategoryID.CAT_HELP);
+			Category categoryHome	   = new Category(strHomeString, false, false, false, Category.CategoryID.HOME);
+			Category categoryMusic     = new Category(strMyMusicString, false, false, false, Category.CategoryID.MUSIC);
+			Category categoryPictures  = new Category(strMyPicturesString, false, false, false, Category.CategoryID.PICTURES);
+			Category categoryVideos    = new Category(strMyMoviesString, false, false, false, Category.CategoryID.MOVIES);
+			Category categoryReserved  = new Category(strReservedString, false, false, false, Category.CategoryID.RESERVED);
+			Category categoryAdvanced  = new Category(strAdvancedString, false, false, false, Category.CategoryID.APPLICATIONS);
+			Category categoryApps	   = new Category(strNoCategoryString, false, false, false, Category.CategoryID.EXTRAS);
+			Category categorySettings  = new Category(strSettingsString, false, false, false, Category.CategoryID.SETTINGS);
+			Category categoryHelp      = new Category(strHelpString, false, false, true, Category.CategoryID.HELP);
 
 			m_categories.Add( categoryHome );
 			m_categories.Add( categoryMusic );
@@ -934,7 +934,7 @@ namespace VelmeNix.Plugin
 		protected virtual bool GetMatchingAction( int iAction, out LocationKey.Verb matchingVerb )
 		{
 			bool bMatchFound = false;
-			matchingVerb = LocationKey.Verb.VERB_INVALID;
+			matchingVerb = LocationKey.Verb.NONE;
 
 			// See if the location id of the plugin matches with any of our available actions
 			if( iAction >= 0 && iAction <= 10 )
@@ -954,53 +954,53 @@ namespace VelmeNix.Plugin
 		protected bool CheckLocationPage( int ipage, out Category.CategoryID matchingCat )
 		{
 			bool bMatchFound = false;
-			matchingCat = Category.CategoryID.CAT_INVALID;
+			matchingCat = Category.CategoryID.NONE;
 
 			// See if the location id of the plugin matches with any of our existing categories
 			switch( ipage )
 			{
-				case (int)Category.CategoryID.CAT_HOME:
-					matchingCat	= Category.CategoryID.CAT_HOME;
+				case (int)Category.CategoryID.HOME:
+					matchingCat	= Category.CategoryID.HOME;
 					bMatchFound	= true;
 					break;
 
-				case (int)Category.CategoryID.CAT_MY_MUSIC:
-					matchingCat	= Category.CategoryID.CAT_MY_MUSIC;
+				case (int)Category.CategoryID.MUSIC:
+					matchingCat	= Category.CategoryID.MUSIC;
 					bMatchFound	= true;
 					break;
 					
-				case (int)Category.CategoryID.CAT_MY_PICTURES:
-					matchingCat	= Category.CategoryID.CAT_MY_PICTURES;
+				case (int)Category.CategoryID.PICTURES:
+					matchingCat	= Category.CategoryID.PICTURES;
 					bMatchFound	= true;
 					break;
 
-				case (int)Category.CategoryID.CAT_MY_VIDEOS:
-					matchingCat	= Category.CategoryID.CAT_MY_VIDEOS;
+				case (int)Category.CategoryID.MOVIES:
+					matchingCat	= Category.CategoryID.MOVIES;
 					bMatchFound	= true;
 					break;
 
-				case (int)Category.CategoryID.CAT_RESERVED:
-					matchingCat	= Category.CategoryID.CAT_RESERVED;
+				case (int)Category.CategoryID.RESERVED:
+					matchingCat	= Category.CategoryID.RESERVED;
 					bMatchFound	= true;
 					break;
 
-				case (int)Category.CategoryID.CAT_APPLICATIONS:
-					matchingCat	= Category.CategoryID.CAT_APPLICATIONS;
+				case (int)Category.CategoryID.APPLICATIONS:
+					matchingCat	= Category.CategoryID.APPLICATIONS;
 					bMatchFound	= true;
 					break;
 
-				case (int)Category.CategoryID.CAT_NO_CATEGORY:
-					matchingCat	= Category.CategoryID.CAT_NO_CATEGORY;
+				case (int)Category.CategoryID.EXTRAS:
+					matchingCat	= Category.CategoryID.EXTRAS;
 					bMatchFound	= true;
 					break;
 
-				case (int)Category.CategoryID.CAT_SETTINGS:
-					matchingCat	= Category.CategoryID.CAT_SETTINGS;
+				case (int)Category.CategoryID.SETTINGS:
+					matchingCat	= Category.CategoryID.SETTINGS;
 					bMatchFound	= true;
 					break;
 
-				case (int)Category.CategoryID.CAT_HELP:
-					matchingCat	= Category.CategoryID.CAT_HELP;
+				case (int)Category.CategoryID.HELP:
+					matchingCat	= Category.CategoryID.HELP;
 					bMatchFound	= true;
 					break;
 			}
@@ -1077,7 +1077,7 @@ namespace VelmeNix.Plugin
 									foreach(SettingCategory cat in pluginCategories)
 									{
 										// Add them to the e respective settings categories
-										if( cat.CategoryID == Category.CategoryID.CAT_MY_MUSIC )
+										if( cat.CategoryID == Category.CategoryID.MUSIC )
 										{
                                             foreach(SettingItem item in cat.SettingItems)
                                             {
@@ -1085,7 +1085,7 @@ namespace VelmeNix.Plugin
                                             }
 											bHandledByPlugin = true;
 										}
-										if( cat.CategoryID == Category.CategoryID.CAT_MY_PICTURES )
+										if( cat.CategoryID == Category.CategoryID.PICTURES )
 										{
                                             foreach(SettingItem item in cat.SettingItems)
                                             {
@@ -1093,7 +1093,7 @@ namespace VelmeNix.Plugin
                                             }
                                             bHandledByPlugin = true;
 										}
-										if( cat.CategoryID == Category.CategoryID.CAT_MY_VIDEOS )
+										if( cat.CategoryID == Category.CategoryID.MOVIES )
 										{
                                             foreach(SettingItem item in cat.SettingItems)
                                             {
@@ -1101,7 +1101,7 @@ namespace VelmeNix.Plugin
                                             }
                                             bHandledByPlugin = true;
 										}
-										if( cat.CategoryID == Category.CategoryID.CAT_APPLICATIONS )
+										if( cat.CategoryID == Category.CategoryID.APPLICATIONS )
 										{
                                             foreach(SettingItem item in cat.SettingItems)
                                             {
@@ -1120,24 +1120,24 @@ namespace VelmeNix.Plugin
 					// Always add the supplied settings link
 					if( plugin.SettingsPath != null )
 					{
-						if( plugin.LocationKey.Page == Category.CategoryID.CAT_APPLICATIONS )
+						if( plugin.LocationKey.Page == Category.CategoryID.APPLICATIONS )
 						{
-							SettingItem item = new SettingItem(plugin.MenuItem, plugin.SettingsPath, Category.CategoryID.CAT_APPLICATIONS);
+							SettingItem item = new SettingItem(plugin.MenuItem, plugin.SettingsPath, Category.CategoryID.APPLICATIONS);
 							applicationsCategory.AddSettingItem(item);
 						}
-						else if( plugin.LocationKey.Page == Category.CategoryID.CAT_MY_MUSIC )
+						else if( plugin.LocationKey.Page == Category.CategoryID.MUSIC )
 						{
-							SettingItem item = new SettingItem(plugin.MenuItem, plugin.SettingsPath, Category.CategoryID.CAT_MY_MUSIC);
+							SettingItem item = new SettingItem(plugin.MenuItem, plugin.SettingsPath, Category.CategoryID.MUSIC);
 							musicCategory.AddSettingItem(item);
 						}
-						else if( plugin.LocationKey.Page == Category.CategoryID.CAT_MY_PICTURES )
+						else if( plugin.LocationKey.Page == Category.CategoryID.PICTURES )
 						{
-							SettingItem item = new SettingItem(plugin.MenuItem, plugin.SettingsPath, Category.CategoryID.CAT_MY_PICTURES);
+							SettingItem item = new SettingItem(plugin.MenuItem, plugin.SettingsPath, Category.CategoryID.PICTURES);
 							picturesCategory.AddSettingItem(item);
 						}
-						else if( plugin.LocationKey.Page == Category.CategoryID.CAT_MY_VIDEOS )
+						else if( plugin.LocationKey.Page == Category.CategoryID.MOVIES )
 						{
-							SettingItem item = new SettingItem(plugin.MenuItem, plugin.SettingsPath, Category.CategoryID.CAT_MY_VIDEOS);
+							SettingItem item = new SettingItem(plugin.MenuItem, plugin.SettingsPath, Category.CategoryID.MOVIES);
 							videosCategory.AddSettingItem(item);
 						}
 						else
@@ -1399,7 +1399,7 @@ namespace VelmeNix.Plugin
 			string pluginFilePath = strAppDataPath + "Plugins\\" + fileName;
 			string playbackNameSpace = "DVDPlayer.DVDPlayer";
 
-			int catID = (int)Category.CategoryID.CAT_MY_VIDEOS;
+			int catID = (int)Category.CategoryID.MOVIES;
 
 			// Write the plugin file to Plugins folder
 			int priority = -1;

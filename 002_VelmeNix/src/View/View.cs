@@ -1,6 +1,6 @@
 using System;
 using CommonUIManaged.UIObjects;
-using CommonUIManaged.UIObjects.FileBrowser;
+using static CommonUIManaged.UIObjects.FileBrowser;
 using CommonUIManaged.Engine;
 using VelmeNix.Controls;
 using VelmeNix.Panes;

@@ -3,7 +3,6 @@ using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 using CommonUIManaged.UIObjects;
 using CommonUIManaged.PlugIn;
-using CommonUIManaged.SafeArealib;
 using CommonUIManaged.Utility;
 
 namespace CommonUIManaged.Engine
@@ -28,7 +27,13 @@ namespace CommonUIManaged.Engine
             APPLICATIONS,
             EXTRAS,
             SETTINGS,
-            HELP
+            HELP,
+            // categories of the general settings and help pages, the home menu's buttons and the
+            // menu location; no plug-in names them
+            General,
+            DVD,
+            mainMenus,
+            Nav
         }
 
         public int ID

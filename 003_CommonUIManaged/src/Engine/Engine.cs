@@ -8,7 +8,6 @@ using SonicHTTPClientlib;
 using System.IO;
 using System.Drawing;
 using System.Drawing.Imaging;
-using SonicVideoEditorInterface;
 using System.Reflection;
 using ICSharpCode.SharpZipLib.Zip;
 using Microsoft.Win32;
@@ -265,7 +264,7 @@ namespace CommonUIManaged.Engine
 				return m_iAssembly;
 			}
 		}
-		protected CommonUIManaged.Utility.Category.CategoryID m_categoryID;
+		protected CommonUIManaged.Engine.Category.CategoryID m_categoryID;
 
 		public HelpItem(int iAssembly, string menuName, string helpLink)
 		{

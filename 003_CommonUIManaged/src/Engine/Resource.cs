@@ -177,7 +177,20 @@ namespace CommonUIManaged.Engine
         }
         public Microsoft.DirectX.Direct3D.Texture Texture{
             get { return m_texture; }
+            set { m_texture = value; }
         }
+
+        /// <summary>
+        /// Layout of a texture drawn in pieces (TextureSibling): the names of the pieces beside and
+        /// below it, a fixed size, and which direction stretches. The skin's images give none.
+        /// </summary>
+        public string SiblingH { get { return ""; } }
+        public string SiblingV { get { return ""; } }
+        public int FixedWidth { get { return 0; } }
+        public int FixedHeight { get { return 0; } }
+        public bool StretchWidth { get { return false; } }
+        public bool StretchHeight { get { return false; } }
+        public bool SizeWithUV { get { return false; } }
 
         public String imgName {
             get { return m_imgName; }

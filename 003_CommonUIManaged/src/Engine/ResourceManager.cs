@@ -7,6 +7,7 @@ using Microsoft.DirectX;
 using CommonUIManaged.Engine;
 using CommonUIManaged.UIObjects;
 using CommonUIManaged.Utility;
+using Bitmap = System.Drawing.Bitmap;
 
 
 namespace CommonUIManaged.Engine
@@ -38,6 +39,14 @@ namespace CommonUIManaged.Engine
 		{
 			get {return resizeEngine;}
 			set {resizeEngine = value;}
+		}
+
+		/// <summary>
+		/// Assembly index of GetString for strings of the base skin.
+		/// </summary>
+		public class RESOURCE_TYPE
+		{
+			public const int RT_STRING = 0;
 		}
 
 		protected string m_strLangID;

@@ -43,9 +43,28 @@ namespace CommonUIManaged.HTML_SDK
 			FastForward = 6,
 			Rewind = 7,
 			MediaChanged = 100,
-			VideoUOPS = 200
+			VideoUOPS = 200,
 
+			// the control bar's states: nothing loaded yet, a program run directly, a disc's
+			// chapter page
+			NODISC = Unknown,
+			DIRECTEXEC = 400,
+			TOC = 401,
+
+			// play states as the audio player reports them (AudioPlayer.AudioPlayerState)
+			EX_MEDIA_UNDEFINED = Unknown,
+			EX_MEDIA_STOPPED = 1,
+			EX_MEDIA_CLOSED = 8
 		} ;
+
+		/// <summary>
+		/// Media types of PlayMedia, numbered as the experience Type (music 1, video 2).
+		/// </summary>
+		public enum Types
+		{
+			AUDIO_URL = 1,
+			VIDEO = 2
+		}
 
 		public delegate void StateChangedHandler(object sender, 
 			StateChangedEventArgs e);

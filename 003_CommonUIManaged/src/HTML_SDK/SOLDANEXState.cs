@@ -924,7 +924,7 @@ namespace CommonUIManaged.HTML_SDK
 				}
 				else
     			{					
-					m_SharedViewPort.CurrentRect = new Rectangle(20, 574, 238, 174); // default size
+					m_SharedViewPort.CurrentRect = new System.Drawing.Rectangle(20, 574, 238, 174); // default size
 				}
 				if(m_SharedViewPort != null)
 				{

@@ -17,7 +17,10 @@ namespace CommonUIManaged.PlugIn
 		/// NONE is -1, so ACQUIRE is 0 and each later verb counts up by one; inserting a verb
 		/// shifts the values of all that follow.
 		/// </summary>
-		public enum Verb { NONE = -1, ACQUIRE, PLAYALL, SORT, EDIT, EXPORT, RESERVED, SETTINGS, HELP, SERVICES, CDRIPSHORTCUT, ADVANCED_EDIT};
+		public enum Verb { NONE = -1, ACQUIRE, PLAYALL, SORT, EDIT, EXPORT, RESERVED, SETTINGS, HELP, SERVICES, CDRIPSHORTCUT, ADVANCED_EDIT,
+			// no plug-in manifest names these (manifests give 0 to 10): any verb of a page, launch and
+			// burn, and the home menu's buttons
+			ANY, VERB_LAUNCH, VERB_BURN, Music, Pictures, Movies, Applications, Extras};
 		public delegate void PluginLoadDelegate(object arg);
 
 		/// <summary>

@@ -690,37 +690,37 @@ namespace CommonUIManaged.UIObjects
 			switch(e.newState)
 			{
 				case 0 : // undefined
-						D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = ePlayState.eUndefined;
+						D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = (int)AudioPlayerState.eUndefined;
 						break;
 				case 1 : // stopped
-						D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = ePlayState.eStopped;
+						D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = (int)AudioPlayerState.eStopped;
 						// -1 marks the progress value as having no position while stopped.
 						D3DApp.theApp.CurrentState.SOLDANEXExperience.AudioProcess = (double)-1.0;
 						break;
 				case 2 : // paused
-						D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = ePlayState.ePaused;
+						D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = (int)AudioPlayerState.ePaused;
 						break;
 				case 3 : // playing
-						D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = ePlayState.ePlaying;
+						D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = (int)AudioPlayerState.ePlaying;
 						m_bIsPlaying = true;
 						break;
 				case 4 : // scanning forward
-						D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = ePlayState.eScanFwd;
+						D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = (int)AudioPlayerState.eScanFwd;
 						break;
 				case 5 : // scanning backwards
-						D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = ePlayState.eScanBkd;
+						D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = (int)AudioPlayerState.eScanBkd;
 						break;
 				case 6 : // buffering
-						D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = ePlayState.eBuffering;
+						D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = (int)AudioPlayerState.eBuffering;
 						break;
 				case 8 : // media ended
-						D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = ePlayState.eFinished;
+						D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = (int)AudioPlayerState.eFinished;
 						break;
 				case 9 : // preparing new media
-						D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = ePlayState.ePreparingNewMedia;
+						D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = (int)AudioPlayerState.ePrepareNewMedia;
 						break;
 				case 10 : // ready
-						D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = ePlayState.eUnknown;
+						D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = (int)AudioPlayerState.eUnknown;
 						break;
 			}
 			if (bv != null)

@@ -88,6 +88,13 @@ namespace CommonUIManaged.UIObjects
         public event EventHandler OnError;
         public event EventHandler OnTimeChange;
 
+        public BasicPlayer(UIObject parent, System.Xml.XmlNode node, int iAssembly)
+            : base(parent, node, iAssembly)
+        {
+            axTexturePlayer = new SonicMediaPlayerLib.SonicTexturePlayer();
+            m_parser = new uops_parser(0);
+        }
+
         /// <summary>
         /// Binds the player to the application window once per path. The rectangle is copied field
         /// by field because the player takes its own RECT type.

@@ -4,9 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using CommonUIManaged.Engine;
-using CommonUIManaged.UIUtilities;
-using CommonUIManaged.UI.Interface;
-using CommonUIManaged.UI.Modal;
 using CommonUIManaged.UIObjects;
 
 namespace CommonUIManaged.UIObjects

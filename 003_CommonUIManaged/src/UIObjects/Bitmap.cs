@@ -26,7 +26,7 @@ namespace CommonUIManaged.UIObjects
 		
 		protected int   m_currentFrame       = 0;
 		protected int   m_frameCount         = 0;
-		protected int   m_alpha              = 255;
+		protected internal int m_alpha       = 255;
 		protected int   m_frameTimeOut       = 0;
 		protected int   m_startingAlpha      = 0;
 		protected int   m_endingAlpha        = 255;
@@ -35,18 +35,35 @@ namespace CommonUIManaged.UIObjects
         protected int   m_speed              = 0;
         protected bool  m_loop               = false;
 
-        protected Effect    m_effect         = Effect.Unknown;
+        protected internal Effect m_effect   = Effect.Unknown;
+        // Vertex colour; white keeps the texture's own colours (TextureSibling tints with it).
+        protected internal int m_red = 255, m_green = 255, m_blue = 255;
 
         private DateTime lastFrame           = DateTime.Now;
 
         protected  bool     m_preload        = true;
         protected  int      AnimationSupprt  = CommonUIManaged.Utility.SettingArgu.GeneralSetting_DisplayAnimate;
 
-		protected enum Effect
+		protected internal enum Effect
 		{
 			Unknown = -1,
 			Fade    = 0,
+			Normal  = 1,
 		};
+
+		/// <summary>
+		/// The size the bitmap is drawn at (a thumbnail rendered for it is made this size).
+		/// </summary>
+		public Size Size { get { return CurrentRect.Size; } }
+		public int Width { get { return CurrentRect.Width; } }
+		public int Height { get { return CurrentRect.Height; } }
+
+		/// <summary>
+		/// How much wider (higher) the bitmap is drawn than its image: the stretching piece of a
+		/// TextureSibling takes up this extra size.
+		/// </summary>
+		public int StretchSiblingWidth() { return m_vertexRect.Width - (m_image == null ? 0 : m_image.Width); }
+		public int StretchSiblingHeight() { return m_vertexRect.Height - (m_image == null ? 0 : m_image.Height); }
 
         #region Publics
 		public string imgName;

@@ -4,9 +4,6 @@ using System.Xml;
 using System.Drawing;
 using System.Windows.Forms;
 
-using CommonUIManaged.UI.Interface;
-using CommonUIManaged.UI.Modal;
-using CommonUIManaged.UI.Controls;
 using CommonUIManaged.Engine;
 
 namespace CommonUIManaged.UIObjects

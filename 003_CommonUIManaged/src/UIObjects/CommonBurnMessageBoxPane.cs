@@ -3,9 +3,6 @@ using System.Drawing;
 using System.Xml;
 
 using CommonUIManaged.Engine;
-using CommonUIManaged.UIUtilities;
-using CommonUIManaged.UI.Interface;
-using CommonUIManaged.UI.Modal;
 
 namespace CommonUIManaged.UIObjects
 {

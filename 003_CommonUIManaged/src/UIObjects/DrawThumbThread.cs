@@ -7,7 +7,6 @@ using System.Xml;
 using System.Collections.Specialized;
 
 
-using CommonUIManaged.GraphicUtility;
 using CommonUIManaged.Engine;
 
 

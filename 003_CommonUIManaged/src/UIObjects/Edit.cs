@@ -3,7 +3,6 @@ using System.Xml;
 using System.Windows.Forms;
 using CommonUIManaged.Engine;
 using CommonUIManaged.Utility;
-using CommonUIManaged.Sound;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 using System.Drawing;

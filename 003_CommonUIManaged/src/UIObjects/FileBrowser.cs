@@ -26,6 +26,8 @@ namespace CommonUIManaged.UIObjects
 			None,
 			ByName,
 			ByDate,
+			// the order the files were selected in: the list keeps the order it was made in
+			SortSelectedTimeAscend,
 		}
 
         /// <summary>

@@ -236,12 +236,12 @@ namespace CommonUIManaged.UIObjects
                 lpMsg.wParam == (uint)VKPC.VKPC_ENTER||
                 lpMsg.wParam == (uint)VKPC.VKPC_BACK)
             {
-                if (lpMsg.message == (uint)Win32.Message.WM_KEYDOWN)
+                if (lpMsg.message == (uint)D3DApp.WMSGS.WM_KEYDOWN)
                 {
                     D3DApp.theApp.RaiseKeyDownEvent(this, new KeyEventArgs((Keys)lpMsg.wParam));
                     bHandled = true;
                 }
-                if (lpMsg.message == (uint)Win32.Message.WM_KEYUP)
+                if (lpMsg.message == (uint)D3DApp.WMSGS.WM_KEYUP)
                 {
                     D3DApp.theApp.RaiseKeyUpEvent(this, new KeyEventArgs((Keys)lpMsg.wParam));
                     bHandled = true;
@@ -250,7 +250,7 @@ namespace CommonUIManaged.UIObjects
 
 
             // enable page up/page down manually.
-            if (lpMsg.message == (uint)Win32.Message.WM_KEYDOWN)
+            if (lpMsg.message == (uint)D3DApp.WMSGS.WM_KEYDOWN)
             {
                 if (null != this.axWebBrowser1 && null != this.axWebBrowser1.Document)
                 {

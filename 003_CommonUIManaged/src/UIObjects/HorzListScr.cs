@@ -1,6 +1,5 @@
 using System.Xml;
 using System.Windows.Forms;
-using ImageLib;
 
 namespace CommonUIManaged.UIObjects
 {

@@ -7,7 +7,6 @@ using System.Xml;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Microsoft.DirectX.Direct3D;
-using CommonUIManaged.Support;
 using CommonUIManaged.Engine;
 
 #endregion

@@ -17,6 +17,11 @@ namespace CommonUIManaged.UIObjects
 		private System.Drawing.Point pClick;
 		private bool	m_bStartScroll;
 		private System.Threading.Timer stateTimer;
+
+		public HorzScrollWell(UIObject parent, System.Xml.XmlNode node, int iAssembly)
+			: base(parent, node, iAssembly)
+		{
+		}
 		
 		protected override void OnMouseEnter(object sender, EventArgs e)
 		{

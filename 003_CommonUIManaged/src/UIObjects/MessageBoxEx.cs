@@ -262,7 +262,7 @@ namespace CommonUIManaged.UIObjects
             ms_frm.Cancel.Text = "  " + MessageBoxExParam.CancelBtnText;
 			
 			Thread.Sleep(100);			
-			ms_frm.ShowDialog(CommonUIManaged.UIObjects.D3DApp.theApp);
+			ms_frm.ShowDialog(CommonUIManaged.D3DApp.theApp);
 		}
 		
 		/// <summary>

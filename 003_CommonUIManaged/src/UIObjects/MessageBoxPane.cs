@@ -8,7 +8,6 @@ using CommonUIManaged.Utility;
 using CommonUIManaged.PlugIn;
 using CommonUIManaged;
 using CommonUIManaged.Engine;
-using CommonUIManaged.HttpLibs;
 
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
@@ -163,7 +162,7 @@ namespace CommonUIManaged.UIObjects
         /// earlier call does not carry over. Those first four assignments dereference every button,
         /// so this method needs all four in the skin.
         /// </summary>
-        public void SetAvailableButtons(MessageBox.SOLDANEXMessageBoxButtons lButtons)
+        public virtual void SetAvailableButtons(MessageBox.SOLDANEXMessageBoxButtons lButtons)
         {
             m_OK.OriginalRect = new Rectangle(m_OK.OriginalRect.Left, m_OneTop, m_OK.OriginalRect.Width, m_OK.OriginalRect.Height);
 

@@ -73,7 +73,7 @@ namespace CommonUIManaged.UIObjects
         /// 200-pixel bar gives a width of 50 and the text "25%". Calls are ignored while the bar is
         /// hidden.
         /// </summary>
-        public void SetPos(double progress)
+        public virtual void SetPos(double progress)
         {
             if ( !Visible )
                 return;

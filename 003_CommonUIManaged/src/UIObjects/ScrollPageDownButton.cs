@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using System.Windows.Forms;
 using System.Drawing;
-using ImageLib;
 using System.Threading;
 
 namespace CommonUIManaged.UIObjects

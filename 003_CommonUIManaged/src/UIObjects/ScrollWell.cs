@@ -3,7 +3,6 @@ using System.Collections;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.Drawing;
-using ImageLib;
 using System.Threading;
 
 namespace CommonUIManaged.UIObjects

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Collections;
 using System.Collections.Specialized;
 using System.Runtime.InteropServices;
+using IPersistFile = System.Runtime.InteropServices.ComTypes.IPersistFile;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Xml;
@@ -113,7 +114,7 @@ namespace CommonUIManaged.UIObjects
 		/// </summary>
 		public bool Ready()
 		{
-			if(m_texture == null || m_texture.D3D_Texture == null || m_texture.D3D_Texture.Disposed)
+			if(m_texture == null || m_texture.Texture == null || m_texture.Texture.Disposed)
 			{
 				return false;
 			}
@@ -133,14 +134,14 @@ namespace CommonUIManaged.UIObjects
 		}
         public void SetTextureValue(DirectUITexture temp)
         {
-			if(m_texture.D3D_Texture != null)
+			if(m_texture.Texture != null)
 			{
-                m_texture.D3D_Texture.Dispose();
-                m_texture.D3D_Texture = null;
+                m_texture.Texture.Dispose();
+                m_texture.Texture = null;
             }
 
-            m_texture.D3D_Texture = temp.D3D_Texture;
-            if (m_texture != null && m_texture.D3D_Texture != null)
+            m_texture.Texture = temp.Texture;
+            if (m_texture != null && m_texture.Texture != null)
             {
 				m_texture.AddUsage();
                 GetUVCoordinatesFromTexture();
@@ -151,13 +152,13 @@ namespace CommonUIManaged.UIObjects
                 if (s_H.Length > 0)
                 {
                     m_siblingH = new TextureSibling(m_parentBitmap);
-                    m_siblingH.SetTextureValue(ResourceManager.theResourceManager.GetTexture(m_parentBitmap.Assembly,s_H));
+                    m_siblingH.SetTextureValue(ResourceManager.theResourceManager.GetImage(m_parentBitmap.Assembly,s_H));
                     m_siblingH.ImageName = s_H;
                 }
                 if (s_V.Length > 0)
                 {
 					m_siblingV = new TextureSibling(m_parentBitmap);
-                    m_siblingV.SetTextureValue(ResourceManager.theResourceManager.GetTexture(m_parentBitmap.Assembly,s_V));
+                    m_siblingV.SetTextureValue(ResourceManager.theResourceManager.GetImage(m_parentBitmap.Assembly,s_V));
                     m_siblingV.ImageName = s_V;
                 }
             }
@@ -186,13 +187,13 @@ namespace CommonUIManaged.UIObjects
                     if (s_H.Length > 0)
                     {
 						m_siblingH = new TextureSibling(m_parentBitmap);
-                        m_siblingH.Texture = ResourceManager.theResourceManager.GetTexture(m_parentBitmap.Assembly,s_H);
+                        m_siblingH.Texture = ResourceManager.theResourceManager.GetImage(m_parentBitmap.Assembly,s_H);
                         m_siblingH.ImageName = s_H;
                     }
                     if (s_V.Length > 0)
                     {
 						m_siblingV = new TextureSibling(m_parentBitmap);
-                        m_siblingV.Texture = ResourceManager.theResourceManager.GetTexture(m_parentBitmap.Assembly,s_V);
+                        m_siblingV.Texture = ResourceManager.theResourceManager.GetImage(m_parentBitmap.Assembly,s_V);
                         m_siblingV.ImageName = s_V;
                     }
                 }
@@ -201,7 +202,7 @@ namespace CommonUIManaged.UIObjects
                                       
 		public void LoadImage()
 		{
-			this.Texture = ResourceManager.theResourceManager.GetTexture(m_parentBitmap.Assembly, this.m_imgName);
+			this.Texture = ResourceManager.theResourceManager.GetImage(m_parentBitmap.Assembly, this.m_imgName);
 		}
 		/// <summary>
 		/// This returns true only when the texture was reloaded. Vertex buffers are recreated or
@@ -214,7 +215,7 @@ namespace CommonUIManaged.UIObjects
 				return false;
 			}
 			bool ret = false;
-			if(m_texture.D3D_Texture == null || m_texture.D3D_Texture.Disposed)
+			if(m_texture.Texture == null || m_texture.Texture.Disposed)
 			{
 				if(this.m_imgName != null)
 				{
@@ -222,18 +223,18 @@ namespace CommonUIManaged.UIObjects
 					// after it is disposed.
 					int assembly = m_texture.Assembly;
 					m_texture.Dispose();
-					DirectUITexture temp = ResourceManager.theResourceManager.GetTexture(assembly,this.m_imgName);
+					DirectUITexture temp = ResourceManager.theResourceManager.GetImage(assembly,this.m_imgName);
 					SetTextureValue(temp);
 					ret = true;
 				}
-                else if (m_texture.FileName != null)
+                else if (m_texture.imgName != null)
                 {
 					// The file name and assembly are copied out before Dispose for the same
 					// reason.
-					string fileName = m_texture.FileName;  
+					string fileName = m_texture.imgName;  
 					int assembly = m_texture.Assembly;
 					m_texture.Dispose();
-					DirectUITexture temp = ResourceManager.theResourceManager.GetTexture(assembly,fileName);
+					DirectUITexture temp = ResourceManager.theResourceManager.GetImage(assembly,fileName);
 					SetTextureValue(temp);
 					ret = true;
 				}
@@ -500,7 +501,7 @@ namespace CommonUIManaged.UIObjects
             bool oldAlphaBlend = device.RenderState.AlphaBlendEnable;
             device.RenderState.AlphaBlendEnable = m_bAlphaBlendEnable;
 
-            device.SetTexture(0, m_texture.D3D_Texture);
+            device.SetTexture(0, m_texture.Texture);
 			device.VertexFormat = CustomVertex.TransformedColoredTextured.Format;
 			device.SetStreamSource(0, m_vertexes, 0);
             device.DrawPrimitives(PrimitiveType.TriangleStrip, 0, 2);
@@ -524,9 +525,9 @@ namespace CommonUIManaged.UIObjects
         {
             if (m_texture != null)
             {
-                if (m_texture.FileName != null)
+                if (m_texture.imgName != null)
                 {
-                    ResourceManager.theResourceManager.ReleaseImage(m_parentBitmap.Assembly, m_texture.FileName);
+                    ResourceManager.theResourceManager.ReleaseImage(m_parentBitmap.Assembly, m_texture.imgName);
                 }
                 else
                 {

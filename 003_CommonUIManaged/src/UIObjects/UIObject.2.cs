@@ -31,9 +31,9 @@ namespace CommonUIManaged.UIObjects
 		private ListDictionary  m_listElements;
 		#endregion
 
-		private Button m_plusButton;
-		private Button m_minusButton;
-		private ListBox m_listBox;
+		protected Button m_plusButton;
+		protected Button m_minusButton;
+		protected ListBox m_listBox;
 
 		#region Event Handlers
 		public event System.EventHandler SelectionChanged;
@@ -86,7 +86,7 @@ namespace CommonUIManaged.UIObjects
 		/// Plus steps toward index 0 and minus toward the last ID. Without looping, the button that
 		/// would step past an end is disabled. A single element disables both.
 		/// </summary>
-		void RefreshSideButtonState()
+		protected virtual void RefreshSideButtonState()
 		{
 			if(m_listElements.Count == 1)
 			{
@@ -251,7 +251,7 @@ namespace CommonUIManaged.UIObjects
 		/// Adding the first element selects index 0 and raises SelectionChanged. Later additions
 		/// only refresh the arrow buttons, because the last ID has moved.
 		/// </summary>
-		public ComboBoxElement AddElement(string strText)
+		public virtual ComboBoxElement AddElement(string strText)
 		{
 			ComboBoxElement pNewElement = new ComboBoxElement(strText,GetNextandIncrement);
 

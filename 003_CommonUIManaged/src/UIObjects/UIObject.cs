@@ -902,13 +902,13 @@ namespace CommonUIManaged.UIObjects
 
         }
         /// <summary>
-        /// Special children are skipped by RenderChildren. Any Pane not in Inactive mode counts, as
+        /// Special children are skipped by RenderChildren. Any Pane not in Normal mode counts, as
         /// do the fixed state names and background. A null child is not special.
         /// </summary>
         public bool IsChildSpecial(UIObject child)
         {
             Pane p = child as Pane;
-            if (p != null && p.CurrentMode!=Pane.Mode.Inactive)
+            if (p != null && p.CurrentMode!=Pane.Mode.Normal)
             {
                 return true;
             }

@@ -28,6 +28,8 @@ namespace CommonUIManaged.UIObjects
 		protected System.Drawing.RectangleF m_volumePaneRecF = new RectangleF();
 		
 		protected MessageBoxPane m_messageBoxPane;
+		private Pane m_followMePane = null;
+		private CommonUIManaged.Engine.IAManagerWrapper m_iaManager = null;
 		#endregion 
 
 		#region Public Properties
@@ -43,6 +45,30 @@ namespace CommonUIManaged.UIObjects
 		public RectangleF TransPaneRecF
 		{
 			get { return m_transPaneRecF; }
+		}
+		/// <summary>
+		/// The pane put in follow-me mode by SOLDANEXFollowMeManager.SetToFollowMe.
+		/// </summary>
+		public Pane SOLDANEXFollowMePane
+		{
+			get { return m_followMePane; }
+			set { m_followMePane = value; }
+		}
+		/// <summary>
+		/// The InterActual manager of enhanced DVD content, made on first use; null where it
+		/// cannot be set up.
+		/// </summary>
+		public CommonUIManaged.Engine.IAManagerWrapper IAManagerHandler
+		{
+			get
+			{
+				if (m_iaManager == null)
+				{
+					try { m_iaManager = new CommonUIManaged.Engine.IAManagerWrapper(); }
+					catch (Exception) { }
+				}
+				return m_iaManager;
+			}
 		}
 		public RectangleF VolumePaneRecF
 		{

@@ -11,6 +11,7 @@ using CommonUIManaged.Utility;
 using CommonUIManaged.Engine;
 using CommonUIManaged.UIObjects;
 using MsHtmHstInterop;
+using Bitmap = System.Drawing.Bitmap;
 
 namespace CommonUIManaged.Utility
 {
@@ -1047,6 +1048,18 @@ namespace CommonUIManaged.Utility
             {
                 string infoPath = "SoftWare\\Sonic\\SOLDANEX\\3.0\\General\\DVDPlayer";
                 RegisterOperation.CurrentUser_SetRegisterValue(infoPath, "bAutoResume", value);
+            }
+        }
+
+        /// <summary>
+        /// Closed captions of DVD video: 0 off (default), 1 on, 2 shown while the sound is muted.
+        /// </summary>
+        public static int DVDSetting_Video_Closed_Caption
+        {
+            get
+            {
+                string strinfo = (string)RegisterOperation.CurrentUser_GetRegisterValue(s_Reg_DVD_BasePath, "ClosedCaption", "0");
+                return Convert.ToInt32(strinfo);
             }
         }
 
