@@ -11,7 +11,7 @@ if [ ! -f "$dir/SOLDANEX.exe" ]; then
 fi
 export MONO_REGISTRY_PATH="$dir/registry"
 pref="$MONO_REGISTRY_PATH/LocalMachine/software/sonic/soldanex/preference"
-mkdir -p "$pref" "$dir/plugins"
+mkdir -p "$pref"
 cat > "$pref/values.xml" <<XML
 <values>
 <value name="InstallDir" type="string">$dir\\</value>

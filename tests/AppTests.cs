@@ -8,7 +8,6 @@ using Microsoft.Win32;
 using VelmeNix.Engine;
 using Xunit;
 
-[Collection("Registry")]
 public class AppTests
 {
     /// <summary>SOLDANEXApp with its first pane readable.</summary>
@@ -31,8 +30,30 @@ public class AppTests
         File.WriteAllText(path, text);
     }
 
+    /// <summary>
+    /// The start runs in a domain of its own, as in a process of its own: the skin engines of a
+    /// ResourceManager are numbered from a static counter, so index 0 is this skin only there.
+    /// Start hands back what it saw as strings.
+    /// </summary>
     [Fact]
     public void StartOpensTheInstalledSkinInTheInstallLanguageAndSetsUpTheApp()
+    {
+        AppDomainSetup setup = new AppDomainSetup();
+        setup.ApplicationBase = Path.GetDirectoryName(typeof(AppTests).Assembly.Location);
+        AppDomain domain = AppDomain.CreateDomain("start", null, setup);
+        try
+        {
+            domain.DoCallBack(Start);
+            Assert.Equal(new[] { "True", "DEU", "SOLDANEX DE", "True", "True", "MainMenuPane.xml", "/Music", "D: " },
+                (string[])domain.GetData("seen"));
+        }
+        finally
+        {
+            AppDomain.Unload(domain);
+        }
+    }
+
+    static void Start()
     {
         string installDir = NewFolder();
         // HKLM lives here unless the registry was opened before in this process.
@@ -58,22 +79,16 @@ public class AppTests
         }
 
         App app = new App(new[] { "/Music", "D:" });
-        try
-        {
-            Assert.Same(app, SOLDANEXApp.theSOLDANEXApp);
-            Assert.Equal("DEU", app.Language);
-            Assert.Equal("SOLDANEX DE", ResourceManager.theResourceManager.GetString(0, "application.name"));
-            Assert.NotNull(app.SOLDANEXPluginApp);
-            Assert.Same(app.SOLDANEXPluginApp, app.PluginApp);
-            Assert.NotEmpty(app.PluginApp.Categories);
-            Assert.Equal("MainMenuPane.xml", app.FirstPane);
-            Assert.Equal("/Music", app.PluginToLaunch);
-            Assert.Equal("D: ", app.PluginCommand);
-        }
-        finally
-        {
-            app.Dispose();
-        }
+        AppDomain.CurrentDomain.SetData("seen", new[] {
+            (app == SOLDANEXApp.theSOLDANEXApp).ToString(),
+            app.Language,
+            ResourceManager.theResourceManager.GetString(0, "application.name"),
+            (app.SOLDANEXPluginApp != null && app.SOLDANEXPluginApp == app.PluginApp).ToString(),
+            (app.PluginApp.Categories.Count > 0).ToString(),
+            app.FirstPane,
+            app.PluginToLaunch,
+            app.PluginCommand });
+        app.Dispose();
     }
 
     [Fact]

@@ -20,8 +20,8 @@ using Xunit;
 [Collection("Registry")]
 public class EngineTests
 {
-	/// <summary>The application window and a base skin of the given entries.</summary>
-	static void OpenSkin(params string[] files)
+	/// <summary>The application window and, unless one is open, an empty base skin.</summary>
+	static void OpenApp()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "engine-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
@@ -31,15 +31,14 @@ public class EngineTests
 				Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(dir, "registry"));
 			new D3DApp(new string[0]);
 		}
+		if (ResourceManager.theResourceManager != null)
+			return;
 		string skin = Path.Combine(dir, "test.skn");
 		using (ZipOutputStream zip = new ZipOutputStream(File.Create(skin)))
 		{
-			for (int i = 0; i < files.Length; i += 2)
-			{
-				zip.PutNextEntry(new ZipEntry(files[i]));
-				byte[] bytes = Encoding.UTF8.GetBytes(files[i + 1]);
-				zip.Write(bytes, 0, bytes.Length);
-			}
+			zip.PutNextEntry(new ZipEntry("Text.xml"));
+			byte[] bytes = Encoding.UTF8.GetBytes("<Strings/>");
+			zip.Write(bytes, 0, bytes.Length);
 		}
 		new ResourceManager(skin, "ENU");
 	}
@@ -47,7 +46,7 @@ public class EngineTests
 	[Fact]
 	public void ResizeScalesTheDesignLayoutToTheWindow()
 	{
-		OpenSkin("Text.xml", "<Strings/>");
+		OpenApp();
 		ResizeEngine scaler = new ResizeEngine(new Rectangle(0, 0, 1024, 768));
 		ResourceManager.theResourceManager.ResizeEngine = scaler;
 		XmlDocument doc = new XmlDocument();
@@ -147,7 +146,7 @@ public class EngineTests
 	[Fact]
 	public void APlugInIsRegisteredOnlyWithTheIdOfItsCompanyAndFile()
 	{
-		OpenSkin("Text.xml", "<Strings/>");
+		OpenApp();
 		Plugins plugins = new Plugins();
 		string dir = Path.Combine(Path.GetTempPath(), "plugins-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using CommonUIManaged.Engine;
 using CommonUIManaged.PlugIn;
 using CommonUIManaged.UIObjects;
@@ -28,6 +29,9 @@ public class SkinTests
 			engine.BasisRect = basis;
 			engine.CurrentWndRect = ClientRectangle;
 			resourceManager.ResizeEngine = engine;
+			// The 30 ms timer that InitializeGraphics starts; the edit fields blink their caret with it.
+			typeof(CommonUIManaged.D3DApp).GetField("m_timer", BindingFlags.NonPublic | BindingFlags.Instance)
+				.SetValue(this, new System.Windows.Forms.Timer());
 			m_view = CreateView();
 		}
 	}
@@ -37,7 +41,7 @@ public class SkinTests
 	/// </summary>
 	static string InstallDir()
 	{
-		string dir = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
+		string dir = Path.GetDirectoryName(typeof(SkinTests).Assembly.Location);
 		string tag = "";
 		while (!File.Exists(Path.Combine(dir, "Directory.Build.props")))
 		{
@@ -59,8 +63,13 @@ public class SkinTests
 	[Fact]
 	public void EveryPaneOfTheBuiltSkinLoadsAsTheClassThatOpensIt()
 	{
-		string installDir = InstallDir();
-		Assert.True(File.Exists(installDir + "skin/SOLDANEX.skn"));
+		// An install folder of the built skin, with the Plugins folder the program writes to.
+		string built = Path.Combine(InstallDir(), "skin", "SOLDANEX.skn");
+		Assert.True(File.Exists(built));
+		string installDir = Path.Combine(Path.GetTempPath(), "skin-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+		Directory.CreateDirectory(installDir + "Plugins");
+		Directory.CreateDirectory(installDir + "skin");
+		File.Copy(built, installDir + "skin/SOLDANEX.skn");
 		if (Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") == null)
 			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "skin-" + Guid.NewGuid().ToString("N")));
 		using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Sonic\SOLDANEX\Preference"))
@@ -71,6 +80,9 @@ public class SkinTests
 		// Present on every Windows PC; the DVD speaker pane looks for audio devices under it.
 		Registry.LocalMachine.CreateSubKey(@"System\CurrentControlSet\Hardware Profiles\Current\System\CurrentControlSet\Enum\PCI").Close();
 
+		// The program makes one ResourceManager, whose skin is engine 0; engines are numbered
+		// process-wide, so an earlier test's ResourceManager would push this one's skin past 0.
+		typeof(ResourceManager).GetField("skinEngineIndex", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
 		App app = new App();
 		try
 		{
@@ -82,6 +94,7 @@ public class SkinTests
 			Assert.NotNull(view.MessageBoxPane);
 
 			view.CurrentPane = Load(view, "MainMenuPane.xml", typeof(SOLDANEX.MainMenuPane));
+			view.CurrentPane.ShowPane();
 			Assert.Equal("SOLDANEX.Main.Menu", view.CurrentPane.ID);
 			app.CurrentLocation = new LocationKey(Category.CategoryID.APPLICATIONS, LocationKey.Verb.ANY);
 
@@ -113,14 +126,18 @@ public class SkinTests
 				"VideoPlayer.xml", typeof(VideoPlaybackPane),
 				"Wizard.xml", typeof(Wizard),
 			};
+			// Each is shown as SetActivePane shows the pane it opens.
 			for (int i = 0; i < panes.Length; i += 2)
-				Load(view, (string)panes[i], (Type)panes[i + 1]);
+				Load(view, (string)panes[i], (Type)panes[i + 1]).ShowPane();
 
 			Pane help = Load(view, "HelpPane.xml", typeof(VelmeNix.Panes.HelpPane));
+			help.ShowPane();
 			Load(help, "HelpBrowserPane.xml", typeof(HelpBrowserPane));
 
-			// The steps are made inside the start-up wizard, which they cast their parent to.
+			// The steps are made inside the start-up wizard, which they cast their parent to; the
+			// wizard shows them once it has handed them its session.
 			Pane wizard = Load(view, "StartUpWizard.xml", typeof(VelmeNix.Panes.StartUpWizard));
+			wizard.ShowPane();
 			Load(wizard, "StartUpWizard1.xml", typeof(SOLDANEX.Panes.StartUpWizardStep1));
 			Load(wizard, "StartUpWizard3.xml", typeof(SOLDANEX.Panes.StartUpWizardStep3));
 			Load(wizard, "StartUpWizard4.xml", typeof(SOLDANEX.Panes.StartUpWizardStep4));
@@ -131,6 +148,19 @@ public class SkinTests
 		finally
 		{
 			app.Dispose();
+			Directory.Delete(installDir, true);
 		}
+	}
+
+	[Fact]
+	public void EveryHelpPageTheProgramShowsIsBuiltBesideIt()
+	{
+		string installDir = InstallDir();
+		SkinEngine skin = new SkinEngine(installDir + "skin/SOLDANEX.skn", null, 0, null, "ENU");
+		string[] links = { "helpURLGeneralRemote", "helpURLGeneralAbout", "helpURLConfigureGeneral", "helpURLConfigureMusic",
+			"helpURLConfigurePictures", "helpURLConfigureMovies", "helpURLDVDPlayback ", "helpURLDVDControls" };
+		foreach (string id in links)
+			Assert.True(File.Exists(installDir + skin.DefaultString[id].Replace('\\', '/')), id);
+		Assert.True(File.Exists(installDir + "Help/ENU/license.html"));
 	}
 }

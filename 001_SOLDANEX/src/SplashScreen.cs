@@ -104,11 +104,23 @@ namespace SOLDANEX
             ms_oThread.ApartmentState = ApartmentState.STA;
             ms_oThread.IsBackground = true;
             ms_oThread.Start();
+            // The caller goes on to make its own form only once the splash form is made: two
+            // forms made at once on two threads can crash Mono's text measuring.
+            while (ms_frmSplash == null && ms_oThread.IsAlive)
+            {
+                Thread.Sleep(10);
+            }
         }
         static public void CloseForm()
         {
              // The mutex makes concurrent close calls take turns.
              m_Mutex.WaitOne();
+            // Closing the form ends its message loop; aborting the thread alone leaves the window
+            // on screen under Mono.
+            if (ms_frmSplash != null && ms_frmSplash.IsHandleCreated)
+            {
+                ms_frmSplash.Invoke(new MethodInvoker(ms_frmSplash.Close));
+            }
             if (ms_oThread != null && ms_oThread.IsAlive)
             {
                 ms_oThread.Abort();

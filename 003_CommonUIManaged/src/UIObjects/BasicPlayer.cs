@@ -337,8 +337,10 @@ namespace CommonUIManaged.UIObjects
             {
                 GC.SuppressFinalize(this);
                 axTexturePlayer.Stop();
-                // Releases the COM player explicitly instead of waiting for the runtime.
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(axTexturePlayer);
+                // Releases the COM player explicitly instead of waiting for the runtime (the
+                // stand-in of the player is no COM object).
+                if (System.Runtime.InteropServices.Marshal.IsComObject(axTexturePlayer))
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(axTexturePlayer);
                 axTexturePlayer = null;
                 bPrepared = false; //need prepare again
             }
