@@ -230,8 +230,13 @@ namespace VelmeNix.Panes
         {
             if (CommonUIManaged.Utility.SettingArgu.bFirstRun)
             {
-                this.CurrentPage.Step = this.TotalStep - 1;
+                // The page is numbered as the one before last only while Next runs, so that going
+                // back (and CancelWizard) still counts one step left behind.
+                WizardPage page = this.CurrentPage;
+                int step = page.Step;
+                page.Step = this.TotalStep - 1;
                 this.Next();
+                page.Step = step;
                 return;
             }
             
