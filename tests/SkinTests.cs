@@ -39,7 +39,7 @@ public class SkinTests
 	/// <summary>
 	/// The install folder of this build: out/ (or out.TAG/ for a bin.TAG/ test build) at the repo root.
 	/// </summary>
-	static string InstallDir()
+	internal static string InstallDir()
 	{
 		string dir = Path.GetDirectoryName(typeof(SkinTests).Assembly.Location);
 		string tag = "";
