@@ -60,10 +60,13 @@ namespace CommonUIManaged.UIObjects
             this.Redraw = true;
 
             // The document COM wrappers are released once setup is done; the browser itself keeps
-            // the document.
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(htmlDoc);
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(customHandler);
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(doc4);
+            // the document (the stand-in browser's document is no COM object).
+            if (System.Runtime.InteropServices.Marshal.IsComObject(htmlDoc))
+            {
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(htmlDoc);
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(customHandler);
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(doc4);
+            }
             if (m_bNavigateError)
             {
                 m_bNavigateError = false;
