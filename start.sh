@@ -25,6 +25,8 @@ flock -n 9 || exit 0
 export MONO_IOMAP=all
 cd "$dir"
 if [ -z "$DISPLAY" ]; then
-	exec xvfb-run -a -s "-screen 0 1280x1024x24" mono SOLDANEX.exe "$@"
+	# No desktop: a virtual screen, with the minimal window manager evilwm so that the program's own
+	# full-screen start (FormWindowState.Maximized) applies.
+	exec xvfb-run -a -s "-screen 0 1280x1024x24" sh -c 'evilwm & exec mono SOLDANEX.exe "$@"' sh "$@"
 fi
 exec mono SOLDANEX.exe "$@"

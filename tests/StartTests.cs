@@ -10,13 +10,14 @@ using Xunit;
 
 /// <summary>
 /// The program started as MainClass starts it, over the built skin: the first run shows the
-/// start-up wizard, whose Skip and Finish lead to the main menu, and closing the window ends it.
+/// start-up wizard, whose Skip and Finish lead to the main menu, and the toolbar's Exit ends it: the
+/// main loop's next D3DApp.GoEvents() then runs without an error.
 /// </summary>
 [Collection("Registry")]
 public class StartTests
 {
 	[Fact]
-	public void FirstRunWizardSkipAndFinishLeadToTheMainMenuAndClosingEnds()
+	public void FirstRunWizardSkipAndFinishLeadToTheMainMenuAndExitEnds()
 	{
 		Assert.Equal(new[] { "True", "StartUpWizard", "SOLDANEX.Main.Menu", "0", "False" }, Start());
 	}
@@ -62,7 +63,7 @@ public class StartTests
 			Click(app.CurrentPane, "next.button");
 			string menu = app.CurrentPane.ID;
 			string saved = (string)RegisterOperation.CurrentUser_GetRegisterValue(user, "bFirstRun", null);
-			app.Close();
+			Click(((VelmeNix.App.SOLDANEXView)app.View).TransPane, "toolbar.exit");
 			return new[] { inited, wizard, menu, saved, app.Created.ToString() };
 		}
 		finally

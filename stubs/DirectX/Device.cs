@@ -204,11 +204,13 @@ namespace Microsoft.DirectX.Direct3D
 
 		/// <summary>
 		/// Copies the source part of the back buffer to the destination part of the window
-		/// (the device's window when none is given).
+		/// (the device's window when none is given); a window that no longer exists gets nothing.
 		/// </summary>
 		public void Present(Rectangle sourceRectangle, Rectangle destRectangle, Control overrideWindow)
 		{
 			Control window = overrideWindow != null ? overrideWindow : m_window;
+			if (window.IsDisposed || !window.IsHandleCreated)
+				return;
 			using (Graphics g = window.CreateGraphics())
 			{
 				g.DrawImage(m_backBuffer, destRectangle, sourceRectangle, GraphicsUnit.Pixel);
