@@ -27,6 +27,6 @@ cd "$dir"
 if [ -z "$DISPLAY" ]; then
 	# No desktop: a virtual screen, with the minimal window manager evilwm so that the program's own
 	# full-screen start (FormWindowState.Maximized) applies.
-	exec xvfb-run -a -s "-screen 0 1280x1024x24" sh -c 'evilwm & exec mono SOLDANEX.exe "$@"' sh "$@"
+	exec xvfb-run -a -s "-screen 0 1280x1024x24" sh -c 'evilwm 9>&- & exec mono SOLDANEX.exe "$@"' sh "$@"
 fi
 exec mono SOLDANEX.exe "$@"

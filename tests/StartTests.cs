@@ -1,11 +1,15 @@
 using System;
+using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using CommonUIManaged;
 using CommonUIManaged.Engine;
 using CommonUIManaged.UIObjects;
 using CommonUIManaged.Utility;
 using Microsoft.Win32;
+using System.Windows.Forms;
+using VelmeNix.App;
 using Xunit;
 
 /// <summary>
@@ -19,7 +23,37 @@ public class StartTests
 	[Fact]
 	public void FirstRunWizardSkipAndFinishLeadToTheMainMenuAndExitEnds()
 	{
-		Assert.Equal(new[] { "True", "StartUpWizard", "SOLDANEX.Main.Menu", "0", "False" }, Start());
+		Assert.Equal(new[] { "True", "StartUpWizard", "SOLDANEX.Main.Menu", "0", "False" }, Start(app => new string[0]));
+	}
+
+	/// <summary>
+	/// Left without mouse motion, the main menu loses its bars: the view's idle timer posts 0x403,
+	/// which SOLDANEXApp's WndProc turns into the full view; a mouse move shows them again.
+	/// </summary>
+	[Fact]
+	public void IdleMainMenuHidesTheBarsAndAMouseMoveShowsThem()
+	{
+		string[] seen = Start(app =>
+		{
+			SOLDANEXView view = (SOLDANEXView)app.View;
+			MoveMouse(app, 0);
+			DateTime end = DateTime.Now.AddSeconds(10);
+			while (view.TransPane.Visible && DateTime.Now < end)
+				D3DApp.GoEvents();
+			string hidden = view.TransPane.Visible + " " + view.ControlPane.Visible;
+			MoveMouse(app, 10);
+			return new[] { hidden, view.TransPane.Visible + " " + view.ControlPane.Visible };
+		});
+		Assert.Equal(new[] { "True", "StartUpWizard", "SOLDANEX.Main.Menu", "0", "False False", "True True", "False" }, seen);
+	}
+
+	/// <summary>The pointer moved to the middle of the window, away from the bars, and the move handed to the view.</summary>
+	static void MoveMouse(SOLDANEXApp app, int offset)
+	{
+		Point middle = new Point(app.ClientSize.Width / 2 + offset, app.ClientSize.Height / 2);
+		System.Windows.Forms.Cursor.Position = app.PointToScreen(middle);
+		((SOLDANEXView)app.View).OnFormsMouseMove(app, new MouseEventArgs(MouseButtons.None, 0, middle.X, middle.Y, 0));
+		D3DApp.GoEvents();
 	}
 
 	static void Click(Pane pane, string id)
@@ -29,7 +63,7 @@ public class StartTests
 		D3DApp.GoEvents();
 	}
 
-	static string[] Start()
+	static string[] Start(Func<SOLDANEXApp, string[]> atMainMenu)
 	{
 		string installDir = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
 		Directory.CreateDirectory(installDir + "Plugins");
@@ -63,8 +97,9 @@ public class StartTests
 			Click(app.CurrentPane, "next.button");
 			string menu = app.CurrentPane.ID;
 			string saved = (string)RegisterOperation.CurrentUser_GetRegisterValue(user, "bFirstRun", null);
-			Click(((VelmeNix.App.SOLDANEXView)app.View).TransPane, "toolbar.exit");
-			return new[] { inited, wizard, menu, saved, app.Created.ToString() };
+			string[] seen = atMainMenu(app);
+			Click(((SOLDANEXView)app.View).TransPane, "toolbar.exit");
+			return new[] { inited, wizard, menu, saved }.Concat(seen).Concat(new[] { app.Created.ToString() }).ToArray();
 		}
 		finally
 		{

@@ -5,8 +5,9 @@
  * (C# int/bool are int here, uint is unsigned, IntPtr is a pointer, strings are UTF-8 as Mono passes them).
  *
  * The mixer is one device with a speaker line holding a volume and a mute control, whose values are kept
- * here; drives and free space come from the file system; special folders lie under $HOME; calls on windows,
- * the display, privileges or shutdown succeed and change nothing; files carry no version information.
+ * here; drives and free space come from the file system; special folders lie under $HOME; PostMessage queues
+ * the message for the window through Mono's WinForms; other calls on windows, the display, privileges or
+ * shutdown succeed and change nothing; files carry no version information.
  */
 #define _GNU_SOURCE
 #include <dlfcn.h>
@@ -382,9 +383,20 @@ int ChangeDisplaySettings(DEVMODE *lpDevMode, int dwFlags)
 	return 0;	/* DISP_CHANGE_SUCCESSFUL */
 }
 
+/* Set by the managed half of this stand-in (native/PostMessage.cs) when Stubs.dll loads: queues a message
+ * for a window of Mono's WinForms, which later hands it to that window's WndProc on the window's thread. */
+static int (*post_message)(void *hWnd, unsigned msg, void *wParam, void *lParam);
+
+void SetPostMessageCallback(int (*callback)(void *, unsigned, void *, void *))
+{
+	post_message = callback;
+}
+
 int PostMessage(void *hWnd, unsigned msg, unsigned wParam, unsigned lParam)
 {
-	return TRUE;
+	if (post_message == NULL)
+		return FALSE;
+	return post_message(hWnd, msg, (void *)(unsigned long)wParam, (void *)(unsigned long)lParam);
 }
 
 int SendMessage(void *hWnd, int msg, int wParam, int lParam)
