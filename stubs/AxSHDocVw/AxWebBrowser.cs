@@ -1,8 +1,12 @@
-// Stands in for AxSHDocVw, the Windows Forms wrapper of the Internet Explorer WebBrowser control; it lays out and draws no page.
+// Stands in for AxSHDocVw, the Windows Forms wrapper of the Internet Explorer WebBrowser control; it lays out no page:
+// it shows the text of a local page, with the markup taken out, in one font wrapped to its width.
 using System;
 using System.Collections;
 using System.ComponentModel;
+using System.Drawing;
 using System.IO;
+using System.Net;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
 namespace AxSHDocVw
@@ -27,18 +31,25 @@ namespace AxSHDocVw
 
 	/// <summary>
 	/// Takes Navigate, keeps the location and the history, and raises DocumentComplete with a new
-	/// empty document, or NavigateError when a local file is missing.
+	/// empty document, or NavigateError when a local file is missing. A local page's text is drawn.
 	/// </summary>
 	public class AxWebBrowser : Control, ISupportInitialize
 	{
 		/// <summary>INET_E_RESOURCE_NOT_FOUND</summary>
 		private const int NotFound = unchecked((int)0x800C0005);
 		private string m_location = "";
+		private string m_text = "";
 		private Stack m_history = new Stack();
 		private object m_document;
 
 		public event DWebBrowserEvents2_DocumentCompleteEventHandler DocumentComplete;
 		public event DWebBrowserEvents2_NavigateErrorEventHandler NavigateError;
+
+		/// <summary>The page's text is drawn in one font, large enough to read from the sofa.</summary>
+		public AxWebBrowser()
+		{
+			Font = new Font(FontFamily.GenericSansSerif, 14f);
+		}
 
 		public void BeginInit()
 		{
@@ -92,16 +103,49 @@ namespace AxSHDocVw
 		{
 			Uri uri;
 			bool bRemote = Uri.TryCreate(url, UriKind.Absolute, out uri) && !uri.IsFile;
-			if (!bRemote && !File.Exists(uri != null ? uri.LocalPath : url))
+			string path = uri != null ? uri.LocalPath : url;
+			m_text = "";
+			Invalidate();
+			if (!bRemote && !File.Exists(path))
 			{
 				m_document = null;
 				if (NavigateError != null)
 					NavigateError(this, new DWebBrowserEvents2_NavigateErrorEvent { uRL = url, frame = "", statusCode = NotFound });
 				return;
 			}
+			if (!bRemote)
+				m_text = PlainText(File.ReadAllText(path));
 			m_document = new HtmlDocument(this);
 			if (DocumentComplete != null)
 				DocumentComplete(this, new DWebBrowserEvents2_DocumentCompleteEvent { uRL = url });
+		}
+
+		/// <summary>
+		/// The page's text: head, scripts and styles dropped, a line break after each block, the other
+		/// tags taken out, spaces collapsed and entities decoded.
+		/// </summary>
+		private static string PlainText(string html)
+		{
+			string text = Regex.Replace(html, @"<(head|script|style)\b.*?</\1\s*>", "", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+			text = Regex.Replace(text, @"\s+", " ");
+			text = Regex.Replace(text, @"<(br|/p|/h\d|/li|/div|/tr)\b[^>]*>\s*", "\n", RegexOptions.IgnoreCase);
+			text = Regex.Replace(text, @"<[^>]*>", "");
+			return WebUtility.HtmlDecode(Regex.Replace(text, @" *\n *", "\n")).Trim();
+		}
+
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			base.OnPaint(e);
+			Rectangle bounds = ClientRectangle;
+			bounds.Inflate(-Font.Height, -Font.Height);
+			using (Brush brush = new SolidBrush(ForeColor))
+				e.Graphics.DrawString(m_text, Font, brush, bounds);
+		}
+
+		protected override void OnResize(EventArgs e)
+		{
+			base.OnResize(e);
+			Invalidate();
 		}
 
 		/// <summary>A page with nothing laid out: its body is the size of the control.</summary>
