@@ -1,8 +1,8 @@
 #!/bin/bash
 # Starts SOLDANEX from the build output (out/, the install folder), standing in for the installer:
 # records InstallDir (with a trailing backslash) and Language 1033 under HKEY_LOCAL_MACHINE in Mono's
-# registry (kept in out/registry), then runs SOLDANEX.exe from that folder. Arguments are passed on
-# (-sys, /DVD [drive], /Music, /Pictures, /Videos).
+# registry (kept in out/registry), registers the media plug-ins, then runs SOLDANEX.exe from that folder.
+# Arguments are passed on (-sys, /DVD [drive], /Music, /Pictures, /Videos).
 set -e
 dir="$(cd "$(dirname "$0")" && pwd)/out"
 if [ ! -f "$dir/SOLDANEX.exe" ]; then
@@ -24,6 +24,8 @@ exec 9>"$dir/SOLDANEX.lock"
 flock -n 9 || exit 0
 export MONO_IOMAP=all
 cd "$dir"
+# The installer's registration of the Pictures, Music and Movies plug-ins (stubs/RegisterPlugins).
+mono RegisterPlugins.exe
 if [ -z "$DISPLAY" ]; then
 	# No desktop: a virtual screen, with the minimal window manager evilwm so that the program's own
 	# full-screen start (FormWindowState.Maximized) applies.

@@ -1,10 +1,12 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using CommonUIManaged;
 using CommonUIManaged.Engine;
+using CommonUIManaged.HTML_SDK;
 using CommonUIManaged.UIObjects;
 using CommonUIManaged.Utility;
 using Microsoft.Win32;
@@ -23,7 +25,7 @@ public class StartTests
 	[Fact]
 	public void FirstRunWizardSkipAndFinishLeadToTheMainMenuAndExitEnds()
 	{
-		Assert.Equal(new[] { "True", "StartUpWizard", "SOLDANEX.Main.Menu", "0", "False" }, Start(app => new string[0]));
+		Assert.Equal(new[] { "True", "StartUpWizard", "SOLDANEX.Main.Menu", "0", "False" }, Start(dir => { }, app => new string[0]));
 	}
 
 	/// <summary>
@@ -33,7 +35,7 @@ public class StartTests
 	[Fact]
 	public void IdleMainMenuHidesTheBarsAndAMouseMoveShowsThem()
 	{
-		string[] seen = Start(app =>
+		string[] seen = Start(dir => { }, app =>
 		{
 			SOLDANEXView view = (SOLDANEXView)app.View;
 			MoveMouse(app, 0);
@@ -45,6 +47,75 @@ public class StartTests
 			return new[] { hidden, view.TransPane.Visible + " " + view.ControlPane.Visible };
 		});
 		Assert.Equal(new[] { "True", "StartUpWizard", "SOLDANEX.Main.Menu", "0", "False False", "True True", "False" }, seen);
+	}
+
+	/// <summary>
+	/// The Pictures plug-in (the stand-in), registered through SOLDANEXState.CreateSOLDANEX as the installer does,
+	/// is loaded by LaunchPictures, and its thumbnail pane lists the pictures of the home folder.
+	/// </summary>
+	[Fact]
+	public void PicturesLaunchLoadsTheRegisteredPluginWhosePaneListsTheHomeFolder()
+	{
+		string home = Path.Combine(Path.GetTempPath(), "home-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(home, "trip"));
+		File.WriteAllText(Path.Combine(home, "b.png"), "");
+		File.WriteAllText(Path.Combine(home, "a.jpg"), "");
+		File.WriteAllText(Path.Combine(home, "notes.txt"), "");
+		const string pictures = @"SoftWare\Sonic\SOLDANEX\3.0\Picture\General";
+		object saved = RegisterOperation.CurrentUser_GetRegisterValue(pictures, "Homedirectory", null);
+		RegisterOperation.CurrentUser_SetRegisterValue(pictures, "Homedirectory", home);
+		try
+		{
+			string[] seen = Start(dir =>
+			{
+				string built = Path.Combine(SkinTests.InstallDir(), "Plugins", "MediaPlugins");
+				Directory.CreateDirectory(dir + "Plugins/MediaPlugins");
+				foreach (string file in new[] { "MediaPlugins.dll", "MediaPlugins.skn" })
+					File.Copy(Path.Combine(built, file), dir + "Plugins/MediaPlugins/" + file);
+				new SOLDANEXState().CreateSOLDANEX(@"Plugins\MediaPlugins\MediaPlugins.dll", true, "Pictures", "MyPictures.MyPicturesPlugIn",
+					"Sonic Solutions", (int)Category.CategoryID.PICTURES, -1, null, false, null, false, null, false, null, false);
+			}, app =>
+			{
+				((SOLDANEXView)app.View).LaunchPictures();
+				Pane pane = app.CurrentPane;
+				FileBrowser list = pane["thumb.list"] as FileBrowser;
+				list.StopDrawThumb();
+				return new[] { pane.GetType().FullName, list.CurrentPath, string.Join(" ", Enumerable.Range(0, list.Count).Select(i => list[i] as ThumbButton).Where(b => b != null).Select(b => b.Name)) };
+			});
+			Assert.Equal(new[] { "MediaPlugins.MediaThumbPane", home, "trip a.jpg b.png" }, seen.Skip(4).Take(3));
+		}
+		finally
+		{
+			RegisterOperation.CurrentUser_SetRegisterValue(pictures, "Homedirectory", saved ?? "");
+		}
+	}
+
+	/// <summary>
+	/// A page registered at the applications category is listed by the Applications pane, and choosing it
+	/// opens Browser.xml at that page.
+	/// </summary>
+	[Fact]
+	public void AnHtmlPluginAtApplicationsIsListedAndOpensItsPageInTheBrowser()
+	{
+		string page = null;
+		string[] seen = Start(dir =>
+		{
+			page = dir + "guide.html";
+			File.WriteAllText(page, "<p>Guide</p>");
+			new SOLDANEXState().CreateSOLDANEX(page, false, "Guide", "html", "Guides", (int)Category.CategoryID.APPLICATIONS, -1,
+				null, false, null, false, null, false, null, false);
+		}, app =>
+		{
+			((SOLDANEXView)app.View).LaunchApplications();
+			ListBoxWS list = app.CurrentPane["applications.list"] as ListBoxWS;
+			string listed = ((CommonUIManaged.UIObjects.Button)list[0]).Name;
+			list.SelectedIndex = 0;
+			list[0].RaiseClickEvent(list[0], EventArgs.Empty);
+			D3DApp.GoEvents();
+			AxSHDocVw.AxWebBrowser browser = app.Controls.OfType<AxSHDocVw.AxWebBrowser>().Last();
+			return new[] { listed, app.CurrentPane.ID, browser.LocationURL };
+		});
+		Assert.Equal(new[] { "Guide", "browser.pane", page }, seen.Skip(4).Take(3));
 	}
 
 	/// <summary>The pointer moved to the middle of the window, away from the bars, and the move handed to the view.</summary>
@@ -63,10 +134,16 @@ public class StartTests
 		D3DApp.GoEvents();
 	}
 
-	static string[] Start(Func<SOLDANEXApp, string[]> atMainMenu)
+	/// <summary>
+	/// Installs the program in a new folder (install adds to it, after InstallDir is recorded), starts it there as
+	/// its working folder, goes through the first-run wizard to the main menu, runs atMainMenu and exits.
+	/// </summary>
+	static string[] Start(Action<string> install, Func<SOLDANEXApp, string[]> atMainMenu)
 	{
 		string installDir = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
 		Directory.CreateDirectory(installDir + "Plugins");
+		// The program writes Plugins\ and reads plugins\ of its working folder: one folder, as on Windows.
+		Process.Start("ln", "-s Plugins " + installDir + "plugins").WaitForExit();
 		Directory.CreateDirectory(installDir + "skin");
 		File.Copy(Path.Combine(SkinTests.InstallDir(), "skin", "SOLDANEX.skn"), installDir + "skin/SOLDANEX.skn");
 		if (Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") == null)
@@ -81,8 +158,11 @@ public class StartTests
 		object firstRun = RegisterOperation.CurrentUser_GetRegisterValue(user, "bFirstRun", null);
 		using (RegistryKey key = Registry.CurrentUser.CreateSubKey(user))
 			key.DeleteValue("bFirstRun", false);
+		string workingDir = Environment.CurrentDirectory;
 		try
 		{
+			install(installDir);
+			Environment.CurrentDirectory = installDir;
 			new HiPerfTimer();
 			HiPerfTimer.theTimer.Start();
 			// The program's skin is engine 0 of the process, and SOLDANEX.exe its entry assembly.
@@ -103,6 +183,7 @@ public class StartTests
 		}
 		finally
 		{
+			Environment.CurrentDirectory = workingDir;
 			if (firstRun != null)
 				RegisterOperation.CurrentUser_SetRegisterValue(user, "bFirstRun", firstRun);
 		}

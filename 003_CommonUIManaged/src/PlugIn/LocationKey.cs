@@ -18,9 +18,9 @@ namespace CommonUIManaged.PlugIn
 		/// shifts the values of all that follow.
 		/// </summary>
 		public enum Verb { NONE = -1, ACQUIRE, PLAYALL, SORT, EDIT, EXPORT, RESERVED, SETTINGS, HELP, SERVICES, CDRIPSHORTCUT, ADVANCED_EDIT,
-			// no plug-in manifest names these (manifests give 0 to 10): any verb of a page, launch and
-			// burn, and the home menu's buttons
-			ANY, VERB_LAUNCH, VERB_BURN, Music, Pictures, Movies, Applications, Extras};
+			// no plug-in manifest names these (manifests give 0 to 10): launch and burn, the home menu's
+			// buttons, and any verb of a page, which is the action of a plug-in whose manifest gives none
+			VERB_LAUNCH, VERB_BURN, Music, Pictures, Movies, Applications, Extras, ANY = NONE};
 		public delegate void PluginLoadDelegate(object arg);
 
 		/// <summary>

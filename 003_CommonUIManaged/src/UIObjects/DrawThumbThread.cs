@@ -50,6 +50,9 @@ namespace CommonUIManaged.UIObjects
 			
 			m_thread = new Thread( new ThreadStart( DrawThumb ) );			
 			m_thread.IsBackground = true;
+			// The apartment is set before any thumbnail work runs on this thread (before it starts:
+			// a started thread's apartment cannot change).
+			m_thread.SetApartmentState( ApartmentState.STA );
 
 			m_thread.Start();
 		}
@@ -66,9 +69,6 @@ namespace CommonUIManaged.UIObjects
 
 		public void DrawThumb()
 		{
-			// The apartment is set before any thumbnail work runs on this thread.
-			Thread.CurrentThread.ApartmentState = ApartmentState.STA;
-			
 			// The outer loop repeats full passes until no slot is left false, so buttons skipped
 			// by a jump to CurrentPos are picked up on a later pass.
 			int iTemp = (int)Array.IndexOf( m_nAlreadyRead, false );
