@@ -6,7 +6,7 @@
  *
  * The mixer is one device with a speaker line holding a volume and a mute control, whose values are kept
  * here; drives and free space come from the file system; special folders lie under $HOME; PostMessage queues
- * the message for the window through Mono's WinForms; other calls on windows, the display, privileges or
+ * the message for its window through Mono's WinForms; other calls on windows, the display, privileges or
  * shutdown succeed and change nothing; files carry no version information.
  */
 #define _GNU_SOURCE
@@ -383,20 +383,36 @@ int ChangeDisplaySettings(DEVMODE *lpDevMode, int dwFlags)
 	return 0;	/* DISP_CHANGE_SUCCESSFUL */
 }
 
-/* Set by the managed half of this stand-in (native/PostMessage.cs) when Stubs.dll loads: queues a message
- * for a window of Mono's WinForms, which later hands it to that window's WndProc on the window's thread. */
-static int (*post_message)(void *hWnd, unsigned msg, void *wParam, void *lParam);
-
-void SetPostMessageCallback(int (*callback)(void *, unsigned, void *, void *))
-{
-	post_message = callback;
-}
+/* PostMessage queues the message for its window in Mono's WinForms (the internal
+ * System.Windows.Forms.XplatUI.PostMessage), which later hands it to that window's WndProc on the window's
+ * thread. It is called through Mono's embedding API, which the running mono exports, in the caller's domain. */
+static void *(*mono_image_loaded_p)(const char *name);
+static void *(*mono_class_from_name_p)(void *image, const char *name_space, const char *name);
+static void *(*mono_class_get_method_from_name_p)(void *klass, const char *name, int param_count);
+static void *(*mono_runtime_invoke_p)(void *method, void *obj, void **params, void **exc);
+static void *(*mono_object_unbox_p)(void *obj);
 
 int PostMessage(void *hWnd, unsigned msg, unsigned wParam, unsigned lParam)
 {
-	if (post_message == NULL)
-		return FALSE;
-	return post_message(hWnd, msg, (void *)(unsigned long)wParam, (void *)(unsigned long)lParam);
+	static void *post;
+	int message = msg;
+	void *wparam = (void *)(unsigned long)wParam, *lparam = (void *)(unsigned long)lParam;
+	void *args[] = { &hWnd, &message, &wparam, &lparam };
+	void *exc = NULL, *ret, *image;
+
+	if (post == NULL) {
+		mono_image_loaded_p = dlsym(RTLD_DEFAULT, "mono_image_loaded");
+		mono_class_from_name_p = dlsym(RTLD_DEFAULT, "mono_class_from_name");
+		mono_class_get_method_from_name_p = dlsym(RTLD_DEFAULT, "mono_class_get_method_from_name");
+		mono_runtime_invoke_p = dlsym(RTLD_DEFAULT, "mono_runtime_invoke");
+		mono_object_unbox_p = dlsym(RTLD_DEFAULT, "mono_object_unbox");
+		image = mono_image_loaded_p == NULL ? NULL : mono_image_loaded_p("System.Windows.Forms");
+		if (image == NULL)
+			return FALSE;
+		post = mono_class_get_method_from_name_p(mono_class_from_name_p(image, "System.Windows.Forms", "XplatUI"), "PostMessage", 4);
+	}
+	ret = mono_runtime_invoke_p(post, NULL, args, &exc);
+	return exc == NULL && *(char *)mono_object_unbox_p(ret);
 }
 
 int SendMessage(void *hWnd, int msg, int wParam, int lParam)
