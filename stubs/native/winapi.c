@@ -208,7 +208,8 @@ int mixerGetLineControlsA(int hmxobj, MIXERLINECONTROLS *pmxlc, int fdwControls)
 	return MMSYSERR_NOERROR;
 }
 
-int mixerGetControlDetailsA(int hmxobj, MIXERCONTROLDETAILS *pmxcd, int fdwDetails)
+/* Finds the control whose value a get or set of details reads or writes; returns the error of a bad call. */
+static int details_control(int hmxobj, MIXERCONTROLDETAILS *pmxcd, int fdwDetails, int *index)
 {
 	if (!valid_mixer(hmxobj))
 		return MMSYSERR_INVALHANDLE;
@@ -216,9 +217,15 @@ int mixerGetControlDetailsA(int hmxobj, MIXERCONTROLDETAILS *pmxcd, int fdwDetai
 		return MMSYSERR_NOTSUPPORTED;
 	if (pmxcd == NULL || pmxcd->paDetails == NULL || pmxcd->cbDetails < (int)sizeof(int))
 		return MMSYSERR_INVALPARAM;
-	int i = find_control(FALSE, pmxcd->dwControlID);
-	if (i < 0)
-		return MIXERR_INVALCONTROL;
+	*index = find_control(FALSE, pmxcd->dwControlID);
+	return *index < 0 ? MIXERR_INVALCONTROL : MMSYSERR_NOERROR;
+}
+
+int mixerGetControlDetailsA(int hmxobj, MIXERCONTROLDETAILS *pmxcd, int fdwDetails)
+{
+	int i, error = details_control(hmxobj, pmxcd, fdwDetails, &i);
+	if (error != MMSYSERR_NOERROR)
+		return error;
 	for (int ch = 0; ch < (pmxcd->cChannels > 1 ? pmxcd->cChannels : 1); ch++)
 		((int *)pmxcd->paDetails)[ch] = m_controls[i].value;
 	return MMSYSERR_NOERROR;
@@ -226,15 +233,9 @@ int mixerGetControlDetailsA(int hmxobj, MIXERCONTROLDETAILS *pmxcd, int fdwDetai
 
 int mixerSetControlDetails(int hmxobj, MIXERCONTROLDETAILS *pmxcd, int fdwDetails)
 {
-	if (!valid_mixer(hmxobj))
-		return MMSYSERR_INVALHANDLE;
-	if ((fdwDetails & MIXER_QUERYMASK) != MIXER_CONTROLDETAILSF_VALUE)
-		return MMSYSERR_NOTSUPPORTED;
-	if (pmxcd == NULL || pmxcd->paDetails == NULL || pmxcd->cbDetails < (int)sizeof(int))
-		return MMSYSERR_INVALPARAM;
-	int i = find_control(FALSE, pmxcd->dwControlID);
-	if (i < 0)
-		return MIXERR_INVALCONTROL;
+	int i, error = details_control(hmxobj, pmxcd, fdwDetails, &i);
+	if (error != MMSYSERR_NOERROR)
+		return error;
 	int value = *(int *)pmxcd->paDetails;
 	if (value < m_controls[i].min || value > m_controls[i].max)
 		return MMSYSERR_INVALPARAM;
