@@ -41,7 +41,6 @@ namespace MediaPlugins
 	/// </summary>
 	public class MediaThumbPane : SOLDANEXThumbPane
 	{
-		private const string Settings = @"SoftWare\Sonic\SOLDANEX\3.0\";
 		private Category.CategoryID m_category;
 
 		public MediaThumbPane(UIObject parent, XmlNode node, int iAssembly) : base(parent, node, iAssembly)
@@ -57,17 +56,17 @@ namespace MediaPlugins
 				case Category.CategoryID.PICTURES:
 					m_list.Type = FILE_TYPE_SUPPORTED.IMAGE;
 					HomeDirectory = SettingArgu.PictureSetting_General_HomeDirectory;
-					RegistryPath = Settings + @"Picture\General";
+					RegistryPath = SettingArgu.s_Reg_PIC_GenBasePath;
 					break;
 				case Category.CategoryID.MUSIC:
 					m_list.Type = FILE_TYPE_SUPPORTED.MUSIC;
 					HomeDirectory = SettingArgu.MusicSetting_General_HomeDirectory;
-					RegistryPath = Settings + @"Music\General";
+					RegistryPath = SettingArgu.s_Reg_MUS_GenBasePath;
 					break;
 				default:
 					m_list.Type = FILE_TYPE_SUPPORTED.VIDEO;
 					HomeDirectory = SettingArgu.MovieSetting_General_HomeDirectory;
-					RegistryPath = Settings + @"Movie\General";
+					RegistryPath = SettingArgu.s_Reg_VID_GenBasePath;
 					break;
 			}
 			base.Loaded();

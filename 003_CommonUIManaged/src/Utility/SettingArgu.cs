@@ -35,9 +35,9 @@ namespace CommonUIManaged.Utility
         private const string s_Reg_PIC_BasePath = "SoftWare\\Sonic\\SOLDANEX\\3.0\\General\\PictureDisc";
         private const string s_Reg_VID_BasePath = "SoftWare\\Sonic\\SOLDANEX\\3.0\\General\\VideoDisc";
         private const string s_Reg_DVD_BasePath = "SoftWare\\Sonic\\SOLDANEX\\3.0\\General\\DVDPlayer";
-        private const string s_Reg_MUS_GenBasePath = "SoftWare\\Sonic\\SOLDANEX\\3.0\\Music\\General";
-        private const string s_Reg_PIC_GenBasePath = "SoftWare\\Sonic\\SOLDANEX\\3.0\\Picture\\General";
-        private const string s_Reg_VID_GenBasePath = "SoftWare\\Sonic\\SOLDANEX\\3.0\\Movie\\General";
+        public const string s_Reg_MUS_GenBasePath = "SoftWare\\Sonic\\SOLDANEX\\3.0\\Music\\General";
+        public const string s_Reg_PIC_GenBasePath = "SoftWare\\Sonic\\SOLDANEX\\3.0\\Picture\\General";
+        public const string s_Reg_VID_GenBasePath = "SoftWare\\Sonic\\SOLDANEX\\3.0\\Movie\\General";
         private const string s_Reg_MUS_AcqBasePath = "SoftWare\\Sonic\\SOLDANEX\\3.0\\Music\\Acquistion";
         private const string s_DVD = "DVD";
         private const string s_VCD = "VCD";
