@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -12,12 +13,13 @@ using CommonUIManaged.Utility;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using VelmeNix.App;
+using VelmeNix.Panes;
 using Xunit;
 
 /// <summary>
 /// The program started as MainClass starts it, over the built skin: the first run shows the
-/// start-up wizard, whose Skip and Finish lead to the main menu, and the toolbar's Exit ends it: the
-/// main loop's next D3DApp.GoEvents() then runs without an error.
+/// start-up wizard, whose Skip and Finish lead to the main menu, and the toolbar's Close (shown on
+/// every pane) ends it: the main loop's next D3DApp.GoEvents() then runs without an error.
 /// </summary>
 [Collection("Registry")]
 public class StartTests
@@ -66,15 +68,7 @@ public class StartTests
 		RegisterOperation.CurrentUser_SetRegisterValue(pictures, "Homedirectory", home);
 		try
 		{
-			string[] seen = Start(dir =>
-			{
-				string built = Path.Combine(SkinTests.InstallDir(), "Plugins", "MediaPlugins");
-				Directory.CreateDirectory(dir + "Plugins/MediaPlugins");
-				foreach (string file in new[] { "MediaPlugins.dll", "MediaPlugins.skn" })
-					File.Copy(Path.Combine(built, file), dir + "Plugins/MediaPlugins/" + file);
-				new SOLDANEXState().CreateSOLDANEX(@"Plugins\MediaPlugins\MediaPlugins.dll", true, "Pictures", "MyPictures.MyPicturesPlugIn",
-					"Sonic Solutions", (int)Category.CategoryID.PICTURES, -1, null, false, null, false, null, false, null, false);
-			}, app =>
+			string[] seen = Start(InstallPictures, app =>
 			{
 				((SOLDANEXView)app.View).LaunchPictures();
 				Pane pane = app.CurrentPane;
@@ -88,6 +82,62 @@ public class StartTests
 		{
 			RegisterOperation.CurrentUser_SetRegisterValue(pictures, "Homedirectory", saved ?? "");
 		}
+	}
+
+	/// <summary>
+	/// A command-line /Pictures waits while the first-run wizard is open. The registration that the wizard's session
+	/// submits is kept, so the next start shows no registration wizard and opens Pictures when its window is activated.
+	/// </summary>
+	[Fact]
+	public void ACommandLineLaunchWaitsForTheWizardAndOpensAtTheNextStartOnceRegistered()
+	{
+		// The registration goes to the service's store, and the program copies it beside its settings.
+		Action[] restore = { KeepValues(@"Software\Sonic\HTTPService\snc"), KeepValues(@"SoftWare\Sonic\SOLDANEX\3.0") };
+		try
+		{
+			string[] seen = Start(InstallPictures, app =>
+			{
+				StartUpSession session = new StartUpSession();
+				session.FillUserInfo("Ann", "Lee", "ann@example.org", true, "", "GB", "United Kingdom", false);
+				session.SaveUserInfoToServer();
+				return new string[0];
+			}, new[] { "/Pictures" }, app => new[] { app.CurrentPane.GetType().FullName });
+			Assert.Equal(new[] { "StartUpWizard", "SOLDANEX.Main.Menu", "False", "MediaPlugins.MediaThumbPane", "False" }, seen.Skip(1).Take(2).Concat(seen.Skip(4)));
+		}
+		finally
+		{
+			foreach (Action put in restore)
+				put();
+		}
+	}
+
+	/// <summary>The values of a key of HKEY_CURRENT_USER as they are now, put back by the call returned.</summary>
+	static Action KeepValues(string path)
+	{
+		Dictionary<string, object> saved;
+		using (RegistryKey key = Registry.CurrentUser.CreateSubKey(path))
+			saved = key.GetValueNames().ToDictionary(name => name, name => key.GetValue(name));
+		return () =>
+		{
+			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(path))
+			{
+				foreach (string name in key.GetValueNames())
+					key.DeleteValue(name);
+				foreach (KeyValuePair<string, object> value in saved)
+					key.SetValue(value.Key, value.Value);
+			}
+		};
+	}
+
+	/// <summary>The installer's part for Pictures: the stand-in plug-in copied in and registered through CreateSOLDANEX.</summary>
+	static void InstallPictures(string dir)
+	{
+		string built = Path.Combine(SkinTests.InstallDir(), "Plugins", "MediaPlugins");
+		Directory.CreateDirectory(dir + "Plugins/MediaPlugins");
+		foreach (string file in new[] { "MediaPlugins.dll", "MediaPlugins.skn" })
+			File.Copy(Path.Combine(built, file), dir + "Plugins/MediaPlugins/" + file);
+		new SOLDANEXState().CreateSOLDANEX(@"Plugins\MediaPlugins\MediaPlugins.dll", true, "Pictures", "MyPictures.MyPicturesPlugIn",
+			"Sonic Solutions", (int)Category.CategoryID.PICTURES, -1, null, false, null, false, null, false, null, false);
 	}
 
 	/// <summary>
@@ -127,6 +177,13 @@ public class StartTests
 		D3DApp.GoEvents();
 	}
 
+	/// <summary>The window activated, as a window manager does it (Xvfb here has none).</summary>
+	static void Activate(SOLDANEXApp app)
+	{
+		typeof(Form).GetMethod("OnActivated", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(app, new object[] { EventArgs.Empty });
+		D3DApp.GoEvents();
+	}
+
 	static void Click(Pane pane, string id)
 	{
 		UIObject button = pane[id];
@@ -136,9 +193,11 @@ public class StartTests
 
 	/// <summary>
 	/// Installs the program in a new folder (install adds to it, after InstallDir is recorded), starts it there as
-	/// its working folder, goes through the first-run wizard to the main menu, runs atMainMenu and exits.
+	/// its working folder with args, goes through the first-run wizard to the main menu, runs atMainMenu and exits;
+	/// then, given atNextStart, starts it again with args, no longer a first run, runs that and exits. Each start's window
+	/// is activated once it is shown.
 	/// </summary>
-	static string[] Start(Action<string> install, Func<SOLDANEXApp, string[]> atMainMenu)
+	static string[] Start(Action<string> install, Func<SOLDANEXApp, string[]> atMainMenu, string[] args = null, Func<SOLDANEXApp, string[]> atNextStart = null)
 	{
 		string installDir = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
 		Directory.CreateDirectory(installDir + "Plugins");
@@ -163,23 +222,24 @@ public class StartTests
 		{
 			install(installDir);
 			Environment.CurrentDirectory = installDir;
-			new HiPerfTimer();
-			HiPerfTimer.theTimer.Start();
-			// The program's skin is engine 0 of the process, and SOLDANEX.exe its entry assembly.
-			typeof(ResourceManager).GetField("skinEngineIndex", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
-			SOLDANEXApp app = new SOLDANEXApp(new string[0]);
-			ResourceManager.theResourceManager[0].RegisterAssembly(typeof(SOLDANEX.MainMenuPane).Assembly);
-			string inited = app.InitializeGraphics().ToString();
-			app.Show();
-			D3DApp.GoEvents();
+			string inited;
+			SOLDANEXApp app = Open(args, out inited);
+			Activate(app);
 			string wizard = app.CurrentPane.ID;
 			Click(app.CurrentPane, "skip.button");
 			Click(app.CurrentPane, "next.button");
 			string menu = app.CurrentPane.ID;
 			string saved = (string)RegisterOperation.CurrentUser_GetRegisterValue(user, "bFirstRun", null);
 			string[] seen = atMainMenu(app);
-			Click(((SOLDANEXView)app.View).TransPane, "toolbar.exit");
-			return new[] { inited, wizard, menu, saved }.Concat(seen).Concat(new[] { app.Created.ToString() }).ToArray();
+			Click(((SOLDANEXView)app.View).TransPane, "toolbar.close");
+			seen = new[] { inited, wizard, menu, saved }.Concat(seen).Concat(new[] { app.Created.ToString() }).ToArray();
+			if (atNextStart == null)
+				return seen;
+			app = Open(args, out inited);
+			Activate(app);
+			seen = seen.Concat(atNextStart(app)).ToArray();
+			Click(((SOLDANEXView)app.View).TransPane, "toolbar.close");
+			return seen.Concat(new[] { app.Created.ToString() }).ToArray();
 		}
 		finally
 		{
@@ -187,5 +247,20 @@ public class StartTests
 			if (firstRun != null)
 				RegisterOperation.CurrentUser_SetRegisterValue(user, "bFirstRun", firstRun);
 		}
+	}
+
+	/// <summary>Creates the program's form as MainClass does, initializes its graphics and shows it.</summary>
+	static SOLDANEXApp Open(string[] args, out string inited)
+	{
+		new HiPerfTimer();
+		HiPerfTimer.theTimer.Start();
+		// The program's skin is engine 0 of the process, and SOLDANEX.exe its entry assembly.
+		typeof(ResourceManager).GetField("skinEngineIndex", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+		SOLDANEXApp app = new SOLDANEXApp(args ?? new string[0]);
+		ResourceManager.theResourceManager[0].RegisterAssembly(typeof(SOLDANEX.MainMenuPane).Assembly);
+		inited = app.InitializeGraphics().ToString();
+		app.Show();
+		D3DApp.GoEvents();
+		return app;
 	}
 }

@@ -1,5 +1,5 @@
 // Stands in for SonicHTTPClientlib, the maker's online registration and update service; there is no network service here.
-using System.Collections;
+using Microsoft.Win32;
 
 namespace SonicHTTPClientlib
 {
@@ -9,12 +9,13 @@ namespace SonicHTTPClientlib
 	}
 
 	/// <summary>
-	/// Keeps the values written to it in memory. It never connects, so it issues no service tag, no
-	/// registration guid, no redirect and no update.
+	/// Keeps the values written to it, as the service's own store does from one start to the next, under
+	/// HKEY_CURRENT_USER\Software\Sonic\HTTPService, a key for each section. It never connects, so it issues no
+	/// service tag, no registration guid, no redirect and no update.
 	/// </summary>
 	public class SonicHTTPServiceClass
 	{
-		private Hashtable m_data = new Hashtable();
+		private const string StoreKey = @"Software\Sonic\HTTPService\";
 
 		public void StartService()
 		{
@@ -37,14 +38,15 @@ namespace SonicHTTPClientlib
 
 		public void SafeWriteData(string section, string name, string value)
 		{
-			m_data[section + "\\" + name] = value;
+			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(StoreKey + section))
+				key.SetValue(name, value);
 		}
 
 		/// <summary>A value never written reads as "-1".</summary>
 		public void SafeReadData(string section, string name, ref string value)
 		{
-			string stored = m_data[section + "\\" + name] as string;
-			value = (stored == null) ? "-1" : stored;
+			using (RegistryKey key = Registry.CurrentUser.OpenSubKey(StoreKey + section))
+				value = (key == null) ? "-1" : (string)key.GetValue(name, "-1");
 		}
 	}
 }
