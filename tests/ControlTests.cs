@@ -174,4 +174,47 @@ public class ControlTests
 		Assert.Equal("parent", (browser[0] as ThumbButton).Type);
 		Assert.Null(browser[1]);
 	}
+
+	/// <summary>
+	/// The rows of the media thumbnail list: the list's thread draws a picture's thumbnail into its row's "thumb"
+	/// child at that child's size, and a row whose file has gone from the disk raises NoFileExist with its path
+	/// instead of opening.
+	/// </summary>
+	[Fact]
+	public void ThumbListDrawsAPicturesThumbnailAndReportsAFileGoneFromTheDisk()
+	{
+		int skin = OpenSkin("Thumbs.xml",
+			"<CommonUIManaged.UIObjects.Pane id='pane' width='1024' height='768'>" +
+			"<VelmeNix.Controls.SOLDANEXThumbList id='list' offsetLeft='100' offsetTop='100' width='300' height='120'>" +
+			"<CommonUIManaged.UIObjects.ThumbButton id='parentfolder.button' precreate='false' width='280' height='40'/>" +
+			"<CommonUIManaged.UIObjects.ThumbButton id='thumb.button' precreate='false' width='280' height='40'>" +
+			"<CommonUIManaged.UIObjects.Bitmap id='thumb' width='40' height='30'/></CommonUIManaged.UIObjects.ThumbButton>" +
+			Templates +
+			"</VelmeNix.Controls.SOLDANEXThumbList></CommonUIManaged.UIObjects.Pane>");
+		ResourceManager.theResourceManager[skin].RegisterAssembly(typeof(VelmeNix.Controls.SOLDANEXThumbList).Assembly);
+		VelmeNix.Controls.SOLDANEXThumbList list = (Load(skin, "Thumbs.xml") as Pane)["list"] as VelmeNix.Controls.SOLDANEXThumbList;
+		string dir = NewFolder();
+		using (System.Drawing.Bitmap image = new System.Drawing.Bitmap(64, 48))
+		{
+			image.Save(Path.Combine(dir, "a.png"));
+			image.Save(Path.Combine(dir, "b.png"));
+		}
+
+		list.CurrentPath = dir;
+		CommonUIManaged.UIObjects.Bitmap thumb = list[1]["thumb"] as CommonUIManaged.UIObjects.Bitmap;
+		for (DateTime end = DateTime.Now.AddSeconds(10); thumb.Image == null && DateTime.Now < end; )
+			System.Threading.Thread.Sleep(50);
+		list.StopDrawThumb();
+		Assert.Equal(Path.Combine(dir, "a.png"), thumb.Image.ID);
+		Assert.Equal(40, thumb.Image.Width);
+
+		string gone = Path.Combine(dir, "b.png"), reported = null;
+		File.Delete(gone);
+		bool opened = false;
+		list.NoFileExist += name => reported = name;
+		list.ItemClicked += delegate { opened = true; };
+		list[2].RaiseClickEvent(list[2], EventArgs.Empty);
+		Assert.Equal(gone, reported);
+		Assert.False(opened);
+	}
 }

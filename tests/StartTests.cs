@@ -53,13 +53,15 @@ public class StartTests
 
 	/// <summary>
 	/// The Pictures plug-in (the stand-in), registered through SOLDANEXState.CreateSOLDANEX as the installer does,
-	/// is loaded by LaunchPictures, and its thumbnail pane lists the pictures of the home folder.
+	/// is loaded by LaunchPictures, and its thumbnail pane lists the pictures of the home folder; a folder's row
+	/// clicked lists that folder, and the parent row (shown as "..") goes back up.
 	/// </summary>
 	[Fact]
-	public void PicturesLaunchLoadsTheRegisteredPluginWhosePaneListsTheHomeFolder()
+	public void PicturesLaunchLoadsTheRegisteredPluginWhosePaneListsTheHomeFolderAndOpensItsFolders()
 	{
 		string home = Path.Combine(Path.GetTempPath(), "home-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(Path.Combine(home, "trip"));
+		File.WriteAllText(Path.Combine(home, "trip", "c.jpg"), "");
 		File.WriteAllText(Path.Combine(home, "b.png"), "");
 		File.WriteAllText(Path.Combine(home, "a.jpg"), "");
 		File.WriteAllText(Path.Combine(home, "notes.txt"), "");
@@ -73,10 +75,20 @@ public class StartTests
 				((SOLDANEXView)app.View).LaunchPictures();
 				Pane pane = app.CurrentPane;
 				FileBrowser list = pane["thumb.list"] as FileBrowser;
-				list.StopDrawThumb();
-				return new[] { pane.GetType().FullName, list.CurrentPath, string.Join(" ", Enumerable.Range(0, list.Count).Select(i => list[i] as ThumbButton).Where(b => b != null).Select(b => b.Name)) };
+				Func<string> rows = () =>
+				{
+					list.StopDrawThumb();
+					return list.CurrentPath + ": " + string.Join(" ", Enumerable.Range(0, list.Count).Select(i => list[i] as ThumbButton)
+						.Where(b => b != null).Select(b => b.Type == "parent" ? ".." : b.Name));
+				};
+				string atHome = rows();
+				list[0].RaiseClickEvent(list[0], EventArgs.Empty);
+				string inTrip = rows();
+				list[0].RaiseClickEvent(list[0], EventArgs.Empty);
+				return new[] { pane.GetType().FullName, atHome, inTrip, rows() };
 			});
-			Assert.Equal(new[] { "MediaPlugins.MediaThumbPane", home, "trip a.jpg b.png" }, seen.Skip(4).Take(3));
+			string listed = home + ": trip a.jpg b.png";
+			Assert.Equal(new[] { "MediaPlugins.MediaThumbPane", listed, Path.Combine(home, "trip") + ": .. c.jpg", listed }, seen.Skip(4).Take(4));
 		}
 		finally
 		{
@@ -256,6 +268,8 @@ public class StartTests
 		HiPerfTimer.theTimer.Start();
 		// The program's skin is engine 0 of the process, and SOLDANEX.exe its entry assembly.
 		typeof(ResourceManager).GetField("skinEngineIndex", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+		// A back history of its own: an earlier start's panes, kept there for Back, are gone with it.
+		BackManager.theBackManager = (BackManager)Activator.CreateInstance(typeof(BackManager), true);
 		SOLDANEXApp app = new SOLDANEXApp(args ?? new string[0]);
 		ResourceManager.theResourceManager[0].RegisterAssembly(typeof(SOLDANEX.MainMenuPane).Assembly);
 		inited = app.InitializeGraphics().ToString();

@@ -556,11 +556,19 @@ namespace CommonUIManaged.UIObjects
 		}
 
 		/// <summary>
-		/// False once the file shown has gone from the disk.
+		/// False once the file or folder shown has gone from the disk; the parent button, the way
+		/// up, stays valid.
 		/// </summary>
 		public bool IsValid
 		{
-			get { return m_fileInfo != null && File.Exists(m_fileInfo.FullName); }
+			get
+			{
+				if (m_szType == "parent")
+					return true;
+				if (m_szType == "direct")
+					return m_dirInfo != null && Directory.Exists(m_dirInfo.FullName);
+				return m_fileInfo != null && File.Exists(m_fileInfo.FullName);
+			}
 		}
 
 		public override bool b_CanSelected()
