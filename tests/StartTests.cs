@@ -54,7 +54,7 @@ public class StartTests
 	/// <summary>
 	/// The Pictures plug-in (the stand-in), registered through SOLDANEXState.CreateSOLDANEX as the installer does,
 	/// is loaded by LaunchPictures, and its thumbnail pane lists the pictures of the home folder; a folder's row
-	/// clicked lists that folder, and the parent row (shown as "..") goes back up.
+	/// clicked lists that folder, and the parent row (written ".." below) goes back up.
 	/// </summary>
 	[Fact]
 	public void PicturesLaunchLoadsTheRegisteredPluginWhosePaneListsTheHomeFolderAndOpensItsFolders()
