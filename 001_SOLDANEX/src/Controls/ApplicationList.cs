@@ -104,12 +104,28 @@ namespace SOLDANEX.Controls
 
 		protected void OnItemClicked(object sender, EventArgs e)
 		{
-			// The selected index is used directly as an index into both m_keys and m_plugins.
-			int iSel = SelectedIndex;
+			// Buttons exist only for handled keys, so the selected index is mapped to its key index.
+			int iSel = KeyIndexOfButton(SelectedIndex);
 			LocationKey	key = m_keys[iSel] as LocationKey;
 			PlugInDll	plugin = m_plugins[iSel] as PlugInDll;
 			SOLDANEXApp.theSOLDANEXApp.SOLDANEXPluginApp.LoadPlugin(plugin, key, null);
 
+		}
+
+		private int KeyIndexOfButton(int iButton)
+		{
+			int iHandled = 0;
+			for (int i = 0; i < m_keys.Count; ++i)
+			{
+				LocationKey k = m_keys[i] as LocationKey;
+				if (k != null && k.Handled)
+				{
+					if (iHandled == iButton)
+						return i;
+					++iHandled;
+				}
+			}
+			return iButton;
 		}
 
 		protected void	OnItemSelected(object	sender, EventArgs e)
