@@ -97,8 +97,17 @@ namespace SOLDANEX.Controls
 		protected void OnItemClicked(object sender, EventArgs e)
 		{
 
-			// The selected index indexes both parallel lists.
+			// The selected index counts handled keys only; map it to the index of both parallel lists.
 			int iSel = SelectedIndex;
+			int iVisible = -1;
+			for (int i = 0; i < m_keys.Count; ++i)
+			{
+				if (((LocationKey)m_keys[i]).Handled && ++iVisible == iSel)
+				{
+					iSel = i;
+					break;
+				}
+			}
             PlugInDll plugin = m_plugins[iSel] as PlugInDll;
 			LocationKey	key = m_keys[iSel] as LocationKey;
 			SOLDANEXApp.theSOLDANEXApp.SOLDANEXPluginApp.LoadPlugin(plugin, key, null);
