@@ -21,6 +21,7 @@ namespace SOLDANEX.Panes
 		}
 		public	override	void	Loaded()
 		{
+			base.Loaded();
 			SOLDANEX.Controls.ApplicationList list = this["applications.list"] as SOLDANEX.Controls.ApplicationList;
 
 			if (list != null)
