@@ -240,9 +240,9 @@ namespace SOLDANEX.Panes
                     RegistryKey runKey = Registry.CurrentUser.OpenSubKey(runPath, true);
                     if (runKey == null)
                         runKey = Registry.CurrentUser.CreateSubKey(runPath);
-                    // The path is built from the current working directory, not from the
-                    // executable's location, with "-sys" appended.
-                    string command = Environment.CurrentDirectory + "\\SOLDANEX.exe -sys";
+                    // The path is built from the application's base directory, with "-sys"
+                    // appended.
+                    string command = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SOLDANEX.exe") + " -sys";
                     runKey.SetValue("SOLDANEX", command);
                     break;
                 }
