@@ -87,7 +87,8 @@ namespace SOLDANEX.Panes
 			int iIndex=defaultdriver.SelectedIndex;
             // The selected index maps straight back into the drive list, which only holds while
             // the combo items and the list stay in step.
-            SettingArgu.GeneralSetting_DVDPlayer_DefaultDriver = DiscDriverString[iIndex];
+            if(iIndex>=0 && iIndex<DiscDriverString.Count)
+                SettingArgu.GeneralSetting_DVDPlayer_DefaultDriver = DiscDriverString[iIndex];
 			base.OnOK(o,e);
 		}
 
