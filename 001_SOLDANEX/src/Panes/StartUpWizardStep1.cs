@@ -219,9 +219,16 @@ namespace SOLDANEX.Panes
                     //Select country 
                     if (StartupInfo.country_name.Length > 0)
                     {
-                        // The list holds RegionInfo, so a country name string is looked up by
-                        // equality against those objects.
-                        m_country.SelectedIndex = m_nCountryList.IndexOf(StartupInfo.country_name);
+                        // The list holds RegionInfo, so the stored country name is matched
+                        // against each region's display name.
+                        for (int i = 0; i < m_nCountryList.Count; i++)
+                        {
+                            if (((RegionInfo)m_nCountryList[i]).DisplayName == StartupInfo.country_name)
+                            {
+                                m_country.SelectedIndex = i;
+                                break;
+                            }
+                        }
                     }
                 }
             }
@@ -241,7 +248,7 @@ namespace SOLDANEX.Panes
                 return false;
             }
             int indexat = emailaddress.IndexOf("@");
-            int indexd1 = emailaddress.IndexOf(".");
+            int indexd1 = emailaddress.LastIndexOf(".");
             if (indexat < 1 || indexd1 < 1 || indexat > indexd1)
             {                
                 string errorString = ResourceManager.theResourceManager.GetString(Assembly, "error.invalidaddress.message");
