@@ -87,19 +87,8 @@ namespace SOLDANEX.Panes
             SOLDANEXApp.theSOLDANEXApp.DialogActived = true;
             if (v_FolderSelect.ShowDialog() == DialogResult.OK)
             {
-                string path = v_FolderSelect.SelectedPath;
-                // Only the last path segment is kept when a separator is found before the end:
-                // "C:\Media\Tunes" becomes "Tunes". A path ending in "\", such as "C:\", is kept
-                // as it is.
-                int index = path.LastIndexOf("\\");
-                if (index < path.Length - 1 && index >= 0)
-                {
-                    musichomecontent.Name = path.Substring(index + 1);
-                }
-                else
-                {
-                    musichomecontent.Name = path;
-                }
+                // The full selected path is kept, such as "C:\Media\Tunes" or "C:\".
+                musichomecontent.Name = v_FolderSelect.SelectedPath;
             }
             SOLDANEXApp.theSOLDANEXApp.DialogActived = false;
         }
@@ -114,16 +103,7 @@ namespace SOLDANEX.Panes
             SOLDANEXApp.theSOLDANEXApp.DialogActived = true;
             if (v_FolderSelect.ShowDialog() == DialogResult.OK)
             {
-                string path = v_FolderSelect.SelectedPath;
-                int index = path.LastIndexOf("\\");
-                if (index < path.Length - 1 && index >= 0)
-                {
-                    picturehomecontent.Name = path.Substring(index + 1);
-                }
-                else
-                {
-                    picturehomecontent.Name = path;
-                }
+                picturehomecontent.Name = v_FolderSelect.SelectedPath;
             }
             SOLDANEXApp.theSOLDANEXApp.DialogActived = false;
         }
@@ -138,16 +118,7 @@ namespace SOLDANEX.Panes
             SOLDANEXApp.theSOLDANEXApp.DialogActived = true;
             if (v_FolderSelect.ShowDialog() == DialogResult.OK)
             {
-                string path = v_FolderSelect.SelectedPath;
-                int index = path.LastIndexOf("\\");
-                if (index < path.Length - 1 && index >= 0)
-                {
-                    moviehomecontent.Name = path.Substring(index + 1);
-                }
-                else
-                {
-                    moviehomecontent.Name = path;
-                }
+                moviehomecontent.Name = v_FolderSelect.SelectedPath;
             }
             SOLDANEXApp.theSOLDANEXApp.DialogActived = false;
         }
