@@ -66,8 +66,11 @@ namespace SOLDANEX.Panes
             int index = m_recorddriver.SelectedIndex;
             // Indexes the same list that filled the combo box, so the selection maps directly to a
             // drive string.
-            string DriverString = DiscDriverString[index];
-            StartupInfo.FillDefaultRecorder( DriverString);
+            if (index >= 0 && index < DiscDriverString.Count)
+            {
+                string DriverString = DiscDriverString[index];
+                StartupInfo.FillDefaultRecorder( DriverString);
+            }
             return base.Next();
 		}
                 
