@@ -333,7 +333,7 @@ namespace VelmeNix.App
 					// Recomputes the video area now that the bars are visible again, so the video
 					// shrinks to fit between them. The rectangle only shrinks if both bars are
 					// visible; during the startup wizard only the toolbar returns.
-					currentFocusPane.Shrink(GetVideoPlaybackRect());
+					m_currentPane.Shrink(GetVideoPlaybackRect());
 					D3DApp.theApp.Render();
 				}
 
