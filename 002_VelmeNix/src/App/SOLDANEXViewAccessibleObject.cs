@@ -51,10 +51,14 @@ namespace VelmeNix.App
 					return CommonUIManaged.D3DApp.theApp.CurrentPane.UIAccessObject;
 				case 1:
 					return view.MusicFollowMePane.UIAccessObject;
-				// Indexes 2 and 3 assume both optional panes are visible; if only the control pane
-				// is shown, index 2 still returns the transition pane.
+				// Index 2 is the transition pane when visible, otherwise the control pane;
+				// index 3 is the control pane when both optional panes are visible.
 				case 2:
-					return view.TransPane.UIAccessObject;
+					if (view.TransPane != null && view.TransPane.Visible)
+					{
+						return view.TransPane.UIAccessObject;
+					}
+					return view.ControlPane.UIAccessObject;
 				case 3:
 					return view.ControlPane.UIAccessObject;
 				default:
