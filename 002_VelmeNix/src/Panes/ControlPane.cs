@@ -353,10 +353,10 @@ namespace VelmeNix.Panes
 
             // disable the tracking buttons
             button = this["transport.trackrew"] as CommonUIManaged.UIObjects.Button;
-            button.Enabled = false;
+            if (button != null) button.Enabled = false;
 
             button = this["transport.trackff"] as CommonUIManaged.UIObjects.Button;
-            button.Enabled = false;
+            if (button != null) button.Enabled = false;
 
             button = this["transport.trackback"] as CommonUIManaged.UIObjects.Button;
             button.Enabled = false;
@@ -797,10 +797,10 @@ namespace VelmeNix.Panes
                     {
                         // the other controls
                         button = this["transport.trackrew"] as CommonUIManaged.UIObjects.Button;
-                        button.Enabled = true;
+                        if (button != null) button.Enabled = true;
 
                         button = this["transport.trackff"] as CommonUIManaged.UIObjects.Button;
-                        button.Enabled = true;
+                        if (button != null) button.Enabled = true;
 
                         button = this["transport.trackback"] as CommonUIManaged.UIObjects.Button;
                         button.Enabled = true;
@@ -819,10 +819,10 @@ namespace VelmeNix.Panes
                     {
                         // the other controls
                         button = this["transport.trackrew"] as CommonUIManaged.UIObjects.Button;
-                        button.Enabled = false;
+                        if (button != null) button.Enabled = false;
 
                         button = this["transport.trackff"] as CommonUIManaged.UIObjects.Button;
-                        button.Enabled = false;
+                        if (button != null) button.Enabled = false;
 
                         button = this["transport.trackback"] as CommonUIManaged.UIObjects.Button;
                         button.Enabled = false;
