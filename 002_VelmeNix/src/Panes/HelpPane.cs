@@ -30,7 +30,7 @@ namespace VelmeNix.Panes {
             set {
                 base.Visible = value;
                 if(m_BrowserPane != null)
-                    m_BrowserPane.Visible = value;
+                    m_BrowserPane.Visible = value && m_BrowserPane.Enabled;
             }
         }
 
@@ -186,7 +186,8 @@ namespace VelmeNix.Panes {
         public void LoadSingleHelpItem(string link, string name, bool bForward) {
 
                 // Opening the same link again records no duplicate back step.
-                if(bForward && (m_previousLink != link)) {
+                bool bRecordBack = bForward && (m_previousLink != link);
+                if(bRecordBack) {
 
                     BackManager.theBackManager.Begin();
 
@@ -204,9 +205,10 @@ namespace VelmeNix.Panes {
                             BackManager.theBackManager.Add(new HelpPaneBackAction(m_Title.Name, this));
                     }
 
-                 // Remembered so that a later step can return to this exact page.
-                 m_previousLink = link;
                 }
+
+                // Remembered so that a later step can return to this exact page.
+                m_previousLink = link;
 
                 if(name != null && name != "") {
                     if(m_subText != null) {
@@ -227,7 +229,7 @@ namespace VelmeNix.Panes {
                     m_BrowserPane.BrowseTo(link);
                 }
 
-                if(bForward) {
+                if(bRecordBack) {
                     BackManager.theBackManager.End();
                 }
         }
