@@ -108,9 +108,10 @@ namespace VelmeNix.Panes {
                 m_list.NoFileExist += new VelmeNix.Controls.SOLDANEXThumbList.NoFileExistHandler(NoFileExistinList);
                 m_list.NoDirectoryExist += new CommonUIManaged.UIObjects.FileBrowser.NoDirectoryExistHandler(NoDirectoryExist);
             }
-            // Runs even when m_list is null, and then throws. The extension list is split on
+            // Skipped when m_list is null. The extension list is split on
             // backslashes.
-            supportExtCollection = m_list.GetSupportExt().Split('\\');
+            if(m_list != null)
+                supportExtCollection = m_list.GetSupportExt().Split('\\');
         }
 
         protected virtual void RegisterButton() {
