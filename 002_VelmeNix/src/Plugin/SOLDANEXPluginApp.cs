@@ -419,7 +419,7 @@ namespace VelmeNix.Plugin
 					attrib = node.Attributes.GetNamedItem("path");
 					if (attrib == null)
 					{
-						attrib = atts.GetNamedItem("registry");
+						attrib = node.Attributes.GetNamedItem("registry");
 						if (attrib != null)
 						{
 							bFallbackURLFromRegistry = true;
