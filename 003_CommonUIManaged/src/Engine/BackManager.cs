@@ -127,6 +127,8 @@ namespace CommonUIManaged.Engine
                 if (bClose)
                 {
                     mActionStack.Pop();
+                    if (mActionStack.Count == 0)
+                        break;
                     BackAction pre_top = mActionStack.Peek() as BackAction;
                     if (pre_top.ActionID() != "BrowserPaneBackAction")
                     {
