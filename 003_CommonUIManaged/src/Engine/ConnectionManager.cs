@@ -279,6 +279,7 @@ namespace CommonUIManaged.Engine
 					}
 					// Removes the archive and rebuilds the service proxy only when all entries
 					// were processed. Any exception leaves m_service null.
+					zip.Close();
 					File.Delete(m_path);
 					CreateObjRef();
 				} 
