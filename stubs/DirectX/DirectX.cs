@@ -128,6 +128,22 @@ namespace Microsoft.DirectX.Direct3D
 		{
 			get { return new DisplayModeCollection(new DisplayMode[] { CurrentDisplayMode }); }
 		}
+
+		public AdapterDetails Information
+		{
+			get { return new AdapterDetails(); }
+		}
+	}
+
+	/// <summary>
+	/// The adapter's identification: this stand-in's own name as the description.
+	/// </summary>
+	public class AdapterDetails
+	{
+		public string Description
+		{
+			get { return "Managed DirectX stand-in"; }
+		}
 	}
 
 	public class AdapterListCollection

@@ -170,6 +170,8 @@ namespace CommonUIManaged.Engine
             float minSize = 3000.0f;
             float size=0.0f;
             bool valid=true;
+            if (!mDisplayChanged)
+                mDefaultMode = curMode;
             mDisplayChanged=false;
             // The resolution is lowered only when the current width is larger than the one
             // requested. Otherwise nothing changes and the method returns false.
@@ -180,7 +182,6 @@ namespace CommonUIManaged.Engine
                 foreach (Microsoft.DirectX.Direct3D.DisplayMode mode in adapter.SupportedDisplayModes) {
                     if (mode.Width == width) {
                         valid = true;
-                        curMode = mode;
                         aspect = ((float)(mode.Width) / (float)(mode.Height)) - curAspect;
                         aspect = aspect >= 0 ? aspect : -aspect;
                         if (aspect < minAspect) {
@@ -190,12 +191,12 @@ namespace CommonUIManaged.Engine
                     }
                 }
                 // If no mode has that width, narrower modes are ranked by how close their width is
-                // to mDefaultMode's width. Aspect ratio only matters while that distance keeps
+                // to the requested width. Aspect ratio only matters while that distance keeps
                 // shrinking, so the last mode that improved the distance is used.
                 if (!valid) {
                     foreach (Microsoft.DirectX.Direct3D.DisplayMode mode in adapter.SupportedDisplayModes) {
                         if (mode.Width < width) {
-                            size = mode.Width - mDefaultMode.Width;
+                            size = mode.Width - width;
                             size = size >= 0 ? size : -size;
                             aspect = ((float)(mode.Width) / (float)(mode.Height)) - curAspect;
                             aspect = aspect >= 0 ? aspect : -aspect;
@@ -239,6 +240,8 @@ namespace CommonUIManaged.Engine
         /// </summary>
         private static bool CheckVideoCardIncompatible(string desc) {
             Regex regex = new Regex(desc);
+            if (mDisplayDesc == null)
+                mDisplayDesc = Manager.Adapters.Default.Information.Description;
             return regex.IsMatch(mDisplayDesc);
         }
         public static bool CheckVideoCardIncompatible() {
