@@ -18,8 +18,8 @@ namespace CommonUIManaged.Engine
 	public class ResourceManager
 	{
 		/// <summary>
-		/// A static counter, so it is shared by every instance. A second ResourceManager would
-		/// continue numbering from where the first stopped instead of restarting at 0.
+		/// A static counter, so it is shared by every instance. Each ResourceManager constructor
+		/// restarts it at 0, so its base skin always gets key 0.
 		/// </summary>
 		private static int skinEngineIndex = 0;
 		private static int GetNextArrayIndex()
@@ -59,6 +59,7 @@ namespace CommonUIManaged.Engine
 
 
 			m_skinEngineCache = new HybridDictionary();
+			skinEngineIndex = 0;
 			int index = GetNextArrayIndex();
 			SkinEngine se = new SkinEngine(szSkinPath, null, index, null, m_strLangID);
 			m_skinEngineCache.Add(index, se);
