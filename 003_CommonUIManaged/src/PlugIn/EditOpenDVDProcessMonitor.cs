@@ -30,9 +30,9 @@ namespace CommonUIManaged.PlugIn
                         return;
                     XmlDocument xmlDocument = new XmlDocument();
                     xmlDocument.Load(file);
-                    // Only the first child node is scanned, so an XML declaration at the top of
-                    // the file would be taken as the root.
-                    XmlNode nodeSelections = xmlDocument.ChildNodes[0];
+                    // Only the children of the root element are scanned; an XML declaration at
+                    // the top of the file is skipped.
+                    XmlNode nodeSelections = xmlDocument.DocumentElement;
                     foreach (XmlNode nodeSelection in nodeSelections.ChildNodes)
                     {
                         // The first "file" element wins. If it has no "path" attribute, the Value
