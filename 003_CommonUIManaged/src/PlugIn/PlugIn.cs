@@ -183,6 +183,14 @@ namespace CommonUIManaged.PlugIn
 						if( attrib != null )
 						{
 							info.FallbackURL = attrib.Value;
+							if (attrib.Value.EndsWith(".exe"))
+							{
+								info.IsFallbackEXEFile = true;
+							}
+							else if (!attrib.Value.EndsWith(".dll"))
+							{
+								info.IsFallbackHTMLFile = true;
+							}
 							attrib = node.Attributes.GetNamedItem("relativePath");
 							if( attrib != null )
 							{
