@@ -183,7 +183,7 @@ namespace CommonUIManaged.PlugIn
                         // entities.
                         xmlDoc.XmlResolver = null;
                         xmlDoc.Load(strInstallDir);
-                        XmlNode root = xmlDoc.ChildNodes[0];
+                        XmlNode root = xmlDoc.DocumentElement;
                         // The array is sized to all child nodes, so non-"file" nodes leave null
                         // slots at the end that are still passed on.
                         string [] strFiles = new string[root.ChildNodes.Count];
