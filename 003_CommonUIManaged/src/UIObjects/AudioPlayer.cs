@@ -20,6 +20,11 @@ namespace CommonUIManaged.UIObjects
 		private bool m_bDisposed = false;
 		
 		/// <summary>
+		/// Set by the finalizer so that Dispose leaves the hosted control to its owning thread.
+		/// </summary>
+		private bool m_bFinalizing = false;
+		
+		/// <summary>
 		/// Used only to forward the control's mouse moves to the main application window.
 		/// </summary>
 		[DllImport("User32", EntryPoint="PostMessage")]
@@ -193,14 +198,15 @@ namespace CommonUIManaged.UIObjects
 		// Destructor
 		~AudioPlayer()
 		{
+			m_bFinalizing = true;
 			Dispose();
 		}
 
 		public void Dispose()
 		{
 			// Dispose can be called repeatedly, including from the finalizer; only the first call
-			// runs Destroy.
-			if (!m_bDisposed)
+			// outside the finalizer runs Destroy.
+			if (!m_bDisposed && !m_bFinalizing)
 			{
 				Destroy();
 				GC.SuppressFinalize(this);
