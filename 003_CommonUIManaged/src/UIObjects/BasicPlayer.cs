@@ -233,13 +233,13 @@ namespace CommonUIManaged.UIObjects
         }
 
         /// <summary>
-        /// The index is not reset here, so it carries over from the previous list; it is only
-        /// incremented from its current value.
+        /// The index is reset before each list, and PlayNextMovie advances it to the first entry.
         /// </summary>
         public void PlayList(string[] filelist)
         {
             m_filelist = filelist;
             m_bFinished = false;
+            m_nNextMovie = -1;
             
             PlayNextMovie();
 
@@ -554,7 +554,7 @@ namespace CommonUIManaged.UIObjects
                 case SonicMediaPlayerLib.GRAPH_STATE.GRAPH_COMPLETE:
                     // Completion before the last clip turns into PlayNext, which is handled after
                     // the switch.
-                    if (!m_bFinished)
+                    if (!m_bFinished && !IsDVDPlayBack)
                     {
                         //Play next
                         D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = (int)SOLDANEXExperience.SOLDANEXPlayStates.PlayNext;
