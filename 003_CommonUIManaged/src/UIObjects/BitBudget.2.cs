@@ -15,7 +15,7 @@ namespace CommonUIManaged.UIObjects
 		private void PopulateVertexBuffer(Device device, float fAngle)
 		{
 			Rectangle rect = (m_imgEmpty != null) ? m_imgEmpty.ItemRect : ItemRect;
-			int triangles = Math.Max(1, (int)Convert.ToInt16(fAngle / 45 + 0.5));
+			int triangles = Math.Max(1, (int)Convert.ToInt16(fAngle / 45));
 			if (m_vertexes == null || m_vertexes.Disposed)
 			{
 				m_vertexes = new VertexBuffer(typeof(CustomVertex.TransformedTextured), 10, device,

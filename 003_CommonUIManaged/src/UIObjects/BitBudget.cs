@@ -264,7 +264,7 @@ namespace CommonUIManaged.UIObjects
 			float Angle = 360 * fAngle ;
 			// One fan triangle per 45 degrees, rounded to nearest: 92 degrees gives 2 triangles
 			// and a full disc gives 8.
-			int CountOfTIANGLE = Convert.ToInt16(Angle/45 + 0.5) ;
+			int CountOfTIANGLE = Convert.ToInt16(Angle/45) ;
 
 			try
 			{
