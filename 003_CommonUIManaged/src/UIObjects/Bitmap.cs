@@ -539,11 +539,13 @@ namespace CommonUIManaged.UIObjects
 						m_alpha = m_endingAlpha;
 					}
 					else {
-						// A forward fade counts up from zero, not from the starting alpha; a
+						// A forward fade counts up from the starting alpha; a
 						// reverse fade counts down from the starting alpha.
 						m_alpha = (delta) * m_currentFrame;
 						if (m_bReverse)
 							m_alpha = (m_startingAlpha - m_alpha);	
+						else
+							m_alpha = (m_startingAlpha + m_alpha);
 					}
 
 					OnVertexBufferCreated(m_vertexes, new EventArgs());
