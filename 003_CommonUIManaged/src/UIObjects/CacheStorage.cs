@@ -525,6 +525,11 @@ namespace CommonUIManaged.UIObjects
                         usedItem = (CacheItem)used.GetByIndex(j);
                         ((CacheItem)mItemTable[usedItem.ItemName]).ItemOffpos -= Cnotused.ItemLength;
                     }
+
+                    for (int k = i + 1; k < notUsed.Count; ++k)
+                    {
+                        ((CacheItem)notUsed.GetByIndex(k)).ItemOffpos -= Cnotused.ItemLength;
+                    }
                 }
 
                 this.RemoveItem(Cnotused.ItemName);
