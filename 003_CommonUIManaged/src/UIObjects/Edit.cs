@@ -62,7 +62,7 @@ namespace CommonUIManaged.UIObjects
 			{
 				bool bNameEmpty = ((m_szText == null));
 				m_szText = value;
-				if(bNameEmpty)
+				if(bNameEmpty || CurChar > (value == null ? 0 : value.Length))
 				{
 					CurChar = 0;
 					if(value != null){ CurChar = Name.Length; }
@@ -108,9 +108,9 @@ namespace CommonUIManaged.UIObjects
 					}
 					m_lastTimeRemoteKeyPressed = System.DateTime.Now;
 
-					// A null text becomes a single space so the splice below has something to
-					// split.
-					if(szText == null) szText = " ";
+					// A null text is treated as empty, so the letter below becomes the whole
+					// text.
+					if(szText == null) szText = "";
 
 					// The letters for this remote key come from the resource manager; a key with
 					// no list is ignored.
