@@ -382,7 +382,9 @@ namespace CommonUIManaged.UIObjects
             CreateScrbar("List.scrollbar");
 
             // A fresh thread per refresh receives the complete button list. The previous one is
-            // terminated in the CurrentPath setter.
+            // terminated first.
+            if (m_execObject != null)
+                m_execObject.Terminate();
             m_execObject = new DrawThumbThread(m_ButtonList, Assembly, cache, this.Type);
             m_execObject.CachePath = m_currentpath;
             m_execObject.Start();
@@ -655,7 +657,7 @@ namespace CommonUIManaged.UIObjects
 		/// </summary>
 		public void Redraw()
 		{
-			if( InValidPath(m_currentpath) )
+			if( m_currentpath != "My Computer" && InValidPath(m_currentpath) )
 				return;
 			GenerateDirectoryList();
 			GenerateFileList();
@@ -1083,7 +1085,10 @@ namespace CommonUIManaged.UIObjects
 				{
 					if ( fx.FileInfo != null && (fx.FileInfo).FullName.Equals(oldname))
 					{	
-						fx.FileInfo.MoveTo(newname);
+						if (!bRenamed)
+							fx.FileInfo.MoveTo(newname);
+						else
+							fx.FileInfo = new FileInfo(newname);
 						fx.Name = fx.FileInfo.Name;	
 						bRenamed = true;
 					}
