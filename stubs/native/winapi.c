@@ -461,6 +461,11 @@ void *GetActiveWindow(void)
 	return NULL;
 }
 
+int DestroyIcon(void *hIcon)
+{
+	return TRUE;	/* the shell stand-in hands out no icons to free */
+}
+
 /* ---------------------------------------------------------------- gdi32 */
 
 int GetBkColor(void *hdc)

@@ -56,6 +56,9 @@ namespace CommonUIManaged.UIObjects
 			}
 		}
 
+		[DllImport("user32.dll")]
+		private static extern bool DestroyIcon(IntPtr hIcon);
+
 		protected System.Drawing.Bitmap getFileBitmap(String Filename) {
 			System.Drawing.Bitmap img = null;
 			try
@@ -69,6 +72,8 @@ namespace CommonUIManaged.UIObjects
                 Win32.SHGetFileInfo(Filename, 0, ref shinfo, (uint)Marshal.SizeOf(shinfo), 0x100);
                 Icon Icon = Icon.FromHandle(shinfo.hIcon);
                 img = Icon.ToBitmap();
+                Icon.Dispose();
+                DestroyIcon(shinfo.hIcon);
 			}
 			
 			return img;
