@@ -159,6 +159,7 @@ namespace CommonUIManaged.UIObjects
             this.Visible = false;
             MessageBox.Show(errMsg, null, MessageBox.SOLDANEXMessageBoxButtons.OK, 0);
             this.Enabled = true;
+            this.Visible = true;
             this.SetWindowRegion();
             e.cancel = true;
         }
