@@ -412,6 +412,7 @@ namespace CommonUIManaged.UIObjects
 			HorzScrollWell pWell = m_children["scroll.well"] as HorzScrollWell;
 			pWell.resetscrollbuttonPosition(m_nScrollPos - this.ScrollMin, PerStepSize);
 
+			D3DApp.theApp.CanRender = true;
 			D3DApp.theApp.RenderArea(m_clientRect);
 		}
 
