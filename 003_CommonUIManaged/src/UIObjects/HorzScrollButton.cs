@@ -118,7 +118,7 @@ namespace CommonUIManaged.UIObjects
 				HorzScrollBar parent = UIParent.UIParent as HorzScrollBar;
 				// Integer division, so the position only changes once the thumb has moved a whole
 				// PerStepSize. The grandparent must be a HorzScrollBar.
-				parent.ScrollPos = (OriginalRect.Left - movionarea.Left)/parent.PerStepSize;
+				parent.ScrollPos = parent.ScrollMin + (OriginalRect.Left - movionarea.Left)/parent.PerStepSize;
 
 			}
 		}
