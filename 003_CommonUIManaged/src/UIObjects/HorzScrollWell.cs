@@ -159,7 +159,10 @@ namespace CommonUIManaged.UIObjects
 			if (m_bStartScroll)
 			{
 				m_bStartScroll = false;
-				stateTimer.Dispose();
+				if (stateTimer != null)
+				{
+					stateTimer.Dispose();
+				}
 			}
 		}
 
