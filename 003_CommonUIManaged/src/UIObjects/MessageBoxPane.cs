@@ -45,6 +45,8 @@ namespace CommonUIManaged.UIObjects
         protected int m_FourTop = 0;
 
         private System.Threading.Timer m_timer;
+        private object m_timerState;
+        private readonly object m_timerLock = new object();
 
         public string Title
         {
@@ -611,10 +613,24 @@ namespace CommonUIManaged.UIObjects
         /// </summary>
         private void TimerProc(object stateInfo)
         {
-            m_result = DialogResult.Abort;
-            if (null != m_timer)
-                m_timer.Dispose();
-            m_timer = null;
+            lock (m_timerLock)
+            {
+                if (stateInfo != m_timerState)
+                    return;
+                m_result = DialogResult.Abort;
+                StopTimer();
+            }
+        }
+
+        private void StopTimer()
+        {
+            lock (m_timerLock)
+            {
+                if (null != m_timer)
+                    m_timer.Dispose();
+                m_timer = null;
+                m_timerState = null;
+            }
         }
 
         /// <summary>
@@ -626,7 +642,12 @@ namespace CommonUIManaged.UIObjects
             AutoResetEvent autoEvent = new AutoResetEvent(false);
 
             TimerCallback tcb = this.TimerProc;
-            m_timer = new System.Threading.Timer(tcb, autoEvent, timeout * 1000, Timeout.Infinite);
+            lock (m_timerLock)
+            {
+                StopTimer();
+                m_timer = new System.Threading.Timer(tcb, autoEvent, timeout * 1000, Timeout.Infinite);
+                m_timerState = autoEvent;
+            }
         }
 
         /// <summary>
@@ -682,21 +703,25 @@ namespace CommonUIManaged.UIObjects
 
         private void OnYes()
         {
+            StopTimer();
             m_result = DialogResult.Yes;
         }
 
         private void OnNo()
         {
+            StopTimer();
             m_result = DialogResult.No;
         }
 
         private void OnOK()
         {
+            StopTimer();
             m_result = DialogResult.OK;
         }
 
         private void OnCancel()
         {
+            StopTimer();
             m_result = DialogResult.Cancel;
         }
 
