@@ -309,8 +309,7 @@ namespace CommonUIManaged.UIObjects
         }
         /// <summary>
         /// The new sub-pane's ID is the child count before insertion. For example, with 3 children
-        /// the sub-pane gets ID "3". An ID removed earlier can make this collide with an existing
-        /// key.
+        /// the sub-pane gets ID "3". If that key is already in use, the next unused number is taken.
         /// </summary>
         public Pane CreateSubPane(int iAssembly, string xmlFileName)
         {
@@ -320,6 +319,10 @@ namespace CommonUIManaged.UIObjects
                 string WindowID = this.m_children.Count.ToString();
                 string SubPaneID = (this.m_children.Count - 1).ToString();
                 int ChildrenCount = this.m_children.Count;
+                while (this.m_children.Contains(ChildrenCount.ToString()))
+                {
+                    ChildrenCount++;
+                }
                 subPane.ID = ChildrenCount.ToString(); 
                 // Sub-panes created here release focus when navigation leaves them.
                 subPane.KeepFocusOnNavAway = false;
