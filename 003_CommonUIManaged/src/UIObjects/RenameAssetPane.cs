@@ -120,6 +120,16 @@ namespace CommonUIManaged.UIObjects
                 ErrorMessageBox.ShowError(exception);
                 mNewNameText = mCurrentName.Name;
             }
+            catch (ArgumentException exception)
+            {
+                ErrorMessageBox.ShowError(exception);
+                mNewNameText = mCurrentName.Name;
+            }
+            catch (UnauthorizedAccessException exception)
+            {
+                ErrorMessageBox.ShowError(exception);
+                mNewNameText = mCurrentName.Name;
+            }
 
         }
 
