@@ -174,7 +174,7 @@ namespace CommonUIManaged.UIObjects
 				child.ID = m_children.Count.ToString();
 				child.KeepFocusOnNavAway = true;
 
-				if (m_children.Count > 0)
+				if (m_children[szCurID] is UIObject)
 				{
 					// Each new child is stacked directly below the previous one. Only Y changes; X
 					// and size come from the child's own layout.
