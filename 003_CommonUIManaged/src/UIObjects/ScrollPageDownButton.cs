@@ -15,6 +15,8 @@ namespace CommonUIManaged.UIObjects
 		
 		System.Threading.Timer stateTimer;
 
+		SynchronizationContext m_uiContext;
+
         /// <summary>
         /// A width of zero in the layout means the button stretches from its X to the parent's
         /// right edge, less the right offset.
@@ -43,14 +45,22 @@ namespace CommonUIManaged.UIObjects
 		}
 
 		/// <summary>
-		/// This runs on a thread-pool thread, so it steps the bar away from the UI thread once the
+		/// This runs on a thread-pool thread, so it hands the step to the UI thread once the
 		/// flag is set.
 		/// </summary>
 		private void TimerProc(Object stateInfo)
 		{
 			if (m_bStartScroll)
 			{
-				StepDownFunc();
+				SynchronizationContext ctx = m_uiContext;
+				if (ctx != null)
+				{
+					ctx.Post(delegate(object s) { if (m_bStartScroll) StepDownFunc(); }, null);
+				}
+				else
+				{
+					StepDownFunc();
+				}
 			}
 			else
 			{
@@ -76,6 +86,7 @@ namespace CommonUIManaged.UIObjects
 		protected override void OnMouseDown(object sender, MouseEventArgs e)
 		{
 			m_bStartScroll = true;
+			m_uiContext = SynchronizationContext.Current;
 			StepDownFunc();
 			base.OnMouseDown(sender, e);
 
