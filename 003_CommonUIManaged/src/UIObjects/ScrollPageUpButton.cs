@@ -14,6 +14,8 @@ namespace CommonUIManaged.UIObjects
 
 		System.Threading.Timer stateTimer;
 
+		private SynchronizationContext m_uiContext;
+
         public ScrollPageUpButton(UIObject parent, XmlNode node, int iAssembly)
             : base(parent, node, iAssembly)
 		{
@@ -39,7 +41,15 @@ namespace CommonUIManaged.UIObjects
 		{
 			if (m_bStartScroll)
 			{
-				StepUpFunc();
+				SynchronizationContext ctx = m_uiContext;
+				if (ctx != null)
+				{
+					ctx.Post(delegate(object s) { if (m_bStartScroll) StepUpFunc(); }, null);
+				}
+				else
+				{
+					StepUpFunc();
+				}
 			}
 		
 			else
@@ -53,6 +63,7 @@ namespace CommonUIManaged.UIObjects
 		{
 			base.OnMouseDown(sender, e);
 			m_bStartScroll = true;
+			m_uiContext = SynchronizationContext.Current;
 			StepUpFunc();
 			
 			AutoResetEvent autoEvent = new AutoResetEvent(false);
