@@ -15,6 +15,7 @@ namespace CommonUIManaged.UIObjects
 		private Point pClick;
 		private bool m_bStartScroll;
 		System.Threading.Timer stateTimer;
+		private readonly object m_scrollLock = new object();
 
 		protected override void OnMouseEnter(object sender, EventArgs e)
 		{
@@ -91,6 +92,8 @@ namespace CommonUIManaged.UIObjects
 
 		public void DownTimerProc(Object stateInfo)
 		{
+			lock (m_scrollLock)
+			{
 			if (m_bStartScroll)
 			{
 				ScrollButton scrollButton = m_children["scroll.button"] as ScrollButton;
@@ -119,11 +122,14 @@ namespace CommonUIManaged.UIObjects
 			{
 				return;
 			}
+			}
 
 		}
 
 		public void UpTimerProc(Object stateInfo)
 		{
+			lock (m_scrollLock)
+			{
 			if (m_bStartScroll)
 			{
 				ScrollButton scrollButton = m_children["scroll.button"] as ScrollButton;
@@ -150,12 +156,15 @@ namespace CommonUIManaged.UIObjects
 			{
 				return;
 			}
+			}
 
 		}
 
 		protected override void OnMouseDown(object sender, MouseEventArgs e)
 		{
 			base.OnMouseDown(sender, e);
+			lock (m_scrollLock)
+			{
 			m_bStartScroll = true;	
 			ScrollButton scrollButton = m_children["scroll.button"] as ScrollButton;
 
@@ -185,6 +194,7 @@ namespace CommonUIManaged.UIObjects
 				TimerCallback timerDelegate = new TimerCallback(UpTimerProc);
 				stateTimer = new System.Threading.Timer(timerDelegate, autoEvent, 1000, 50);
 			}
+			}
 
 		}
 
@@ -192,10 +202,16 @@ namespace CommonUIManaged.UIObjects
 		{
 			base.OnMouseUp(sender, e);
 			// The flag is set on every press, including a press that starts no timer.
+			lock (m_scrollLock)
+			{
 			if (m_bStartScroll)
 			{
 				m_bStartScroll = false;
-				stateTimer.Dispose();
+				if (stateTimer != null)
+				{
+					stateTimer.Dispose();
+				}
+			}
 			}
 		}
 
