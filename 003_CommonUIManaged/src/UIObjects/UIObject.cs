@@ -662,7 +662,7 @@ namespace CommonUIManaged.UIObjects
             RemoteVolumeDown +=  new EventHandler(this.OnVolumeDown);
             RemoteVolumeMute +=  new EventHandler(this.OnVolumeMute);
             RemoteDVDMenu +=  new EventHandler(this.OnDVDMenu);
-            RemoteDVDAngle +=  new EventHandler(this.OnDVDMenu);
+            RemoteDVDAngle +=  new EventHandler(this.OnDVDAngle);
             RemoteDVDAudio +=  new EventHandler(this.OnDVDAudio);
             RemoteDVDSubtitle +=  new EventHandler(this.OnDVDSubtitle);
             RemoteChannelUp += new EventHandler(this.OnChannelUp);
@@ -693,6 +693,8 @@ namespace CommonUIManaged.UIObjects
                 {
                     // precreate defaults to true; only an explicit false skips a node.
                     bPreCreate = true;
+                    if (node.Attributes == null)
+                        continue;
                     preCreateNode = node.Attributes.GetNamedItem("precreate");
 
                     if(preCreateNode != null)
@@ -744,12 +746,12 @@ namespace CommonUIManaged.UIObjects
 					XmlNode attr=null;
 					if(m_styleNode != null)
 						nodes = m_styleNode.ChildNodes;
-					attr = m_styleNode.Attributes.GetNamedItem("clientOffsetX");
+					attr = m_styleNode != null ? m_styleNode.Attributes.GetNamedItem("clientOffsetX") : null;
 					if(attr!=null)
 					{
 						m_clientOffset.Width = XmlConvert.ToInt32(attr.Value);
 					}
-					attr = m_styleNode.Attributes.GetNamedItem("clientOffsetY");
+					attr = m_styleNode != null ? m_styleNode.Attributes.GetNamedItem("clientOffsetY") : null;
 					if(attr!=null)
 					{
 						m_clientOffset.Height= XmlConvert.ToInt32(attr.Value);
