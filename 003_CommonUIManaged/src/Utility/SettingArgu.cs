@@ -1110,6 +1110,10 @@ namespace CommonUIManaged.Utility
                 int iinfo = 2;
                 string sPath = @"System\CurrentControlSet\Hardware Profiles\Current\System\CurrentControlSet\Enum\PCI";
                 RegistryKey pkey = Registry.LocalMachine.OpenSubKey(sPath, false);
+                if (pkey == null)
+                {
+                    return iinfo;
+                }
 
                 // The first subkey under a key whose name starts with VEN_8086 is the device
                 // instance that gets probed. A VEN_8086 entry that has no "DirectSound\Speaker
@@ -1142,6 +1146,10 @@ namespace CommonUIManaged.Utility
             {
                 string sPath = @"System\CurrentControlSet\Hardware Profiles\Current\System\CurrentControlSet\Enum\PCI";
                 RegistryKey pkey = Registry.LocalMachine.OpenSubKey(sPath, true);
+                if (pkey == null)
+                {
+                    return;
+                }
 
                 foreach (string key in pkey.GetSubKeyNames())
                 {
@@ -1161,6 +1169,10 @@ namespace CommonUIManaged.Utility
                                 pkey2 = pkey3.OpenSubKey("Speaker Type", true);
                             }
                             RegistryKey pkey4 = pkey1.OpenSubKey(pathkey[0] + "\\DirectSound\\Speaker Configuration", true);                            
+                            if (pkey4 == null)
+                            {
+                                pkey4 = pkey3.CreateSubKey("Speaker Configuration");
+                            }
                             pkey2.SetValue("Speaker Type", value);
                             // Each Speaker Type value maps to a fixed Speaker Configuration value.
                             // Several types share one configuration. A type outside 0 to 12
@@ -1205,7 +1217,6 @@ namespace CommonUIManaged.Utility
                             pkey1.Close();
                             break;
                         }
-                        pkey3.Close();
                         pkey1.Close();
                     }
                 }
@@ -2142,10 +2153,9 @@ namespace CommonUIManaged.Utility
                         {
                             IntPtr hbit = burner.GetStyleThumb(m_stylesets[idx].Name, list[s], (uint)s_StyleThumbWidth, (uint)s_StyleThumbHeight);
                             Bitmap bmp = Image.FromHbitmap(hbit);
-                            // The thumbnail is stored under the first styleset's name whatever idx
-                            // is, while GetStyleThumb looks it up under the styleset that
-                            // StyleIndex selects.
-                            AddCacheThumb(m_stylesets[0].Name, list[s], bmp);
+                            // The thumbnail is stored under its own styleset's name, which is how
+                            // GetStyleThumb looks it up under the styleset that StyleIndex selects.
+                            AddCacheThumb(m_stylesets[idx].Name, list[s], bmp);
                         }
                     }
                 }
