@@ -77,12 +77,8 @@ public class SkinTests
 			key.SetValue("InstallDir", installDir);
 			key.SetValue("Language", 0x0409);
 		}
-		// Present on every Windows PC; the DVD speaker pane looks for audio devices under it.
-		Registry.LocalMachine.CreateSubKey(@"System\CurrentControlSet\Hardware Profiles\Current\System\CurrentControlSet\Enum\PCI").Close();
-
-		// The program makes one ResourceManager, whose skin is engine 0; engines are numbered
-		// process-wide, so an earlier test's ResourceManager would push this one's skin past 0.
-		typeof(ResourceManager).GetField("skinEngineIndex", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+		// No hardware-profile PCI key here: the DVD speaker pane then shows its default configuration. Nor is this
+		// the process's first ResourceManager, whose skin is engine 0 all the same.
 		App app = new App();
 		try
 		{

@@ -99,6 +99,7 @@ public class StartTests
 	/// <summary>
 	/// A command-line /Pictures waits while the first-run wizard is open. The registration that the wizard's session
 	/// submits is kept, so the next start shows no registration wizard and opens Pictures when its window is activated.
+	/// The registration page takes an address with a dot before its @ and goes on to the next page.
 	/// </summary>
 	[Fact]
 	public void ACommandLineLaunchWaitsForTheWizardAndOpensAtTheNextStartOnceRegistered()
@@ -113,7 +114,23 @@ public class StartTests
 				session.FillUserInfo("Ann", "Lee", "ann@example.org", true, "", "GB", "United Kingdom", false);
 				session.SaveUserInfoToServer();
 				return new string[0];
-			}, new[] { "/Pictures" }, app => new[] { app.CurrentPane.GetType().FullName });
+			}, new[] { "/Pictures" }, app => new[] { app.CurrentPane.GetType().FullName }, wizard =>
+			{
+				// Past the start options to the registration page, and on from there to the last page.
+				Click(wizard, "next.button");
+				WizardPage page = ((Wizard)wizard).TestCurrentPage;
+				((Edit)page["wizard.startup1.firstname.edit"]).Name = "Ann";
+				((Edit)page["wizard.startup1.lastname.edit"]).Name = "Lee";
+				((Edit)page["wizard.startup1.emailaddress.edit"]).Name = "ann.lee@example.org";
+				// A refusal's message box is closed again, so that the page stays and the check fails.
+				using (Timer refusal = new Timer { Interval = 2000, Enabled = true })
+				{
+					refusal.Tick += (sender, e) => Click(D3DApp.theApp.View.MessageBoxPane, "ok.button");
+					Click(wizard, "next.button");
+				}
+				Assert.IsNotType<SOLDANEX.Panes.StartUpWizardStep1>(((Wizard)wizard).TestCurrentPage);
+				Click(wizard, "skip.button");
+			});
 			Assert.Equal(new[] { "StartUpWizard", "SOLDANEX.Main.Menu", "False", "MediaPlugins.MediaThumbPane", "False" }, seen.Skip(1).Take(2).Concat(seen.Skip(4)));
 		}
 		finally
@@ -207,9 +224,10 @@ public class StartTests
 	/// Installs the program in a new folder (install adds to it, after InstallDir is recorded), starts it there as
 	/// its working folder with args, goes through the first-run wizard to the main menu, runs atMainMenu and exits;
 	/// then, given atNextStart, starts it again with args, no longer a first run, runs that and exits. Each start's window
-	/// is activated once it is shown.
+	/// is activated once it is shown. The wizard's first page is skipped, unless inWizard is given to go through it.
 	/// </summary>
-	static string[] Start(Action<string> install, Func<SOLDANEXApp, string[]> atMainMenu, string[] args = null, Func<SOLDANEXApp, string[]> atNextStart = null)
+	static string[] Start(Action<string> install, Func<SOLDANEXApp, string[]> atMainMenu, string[] args = null, Func<SOLDANEXApp, string[]> atNextStart = null,
+		Action<Pane> inWizard = null)
 	{
 		string installDir = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
 		Directory.CreateDirectory(installDir + "Plugins");
@@ -238,7 +256,7 @@ public class StartTests
 			SOLDANEXApp app = Open(args, out inited);
 			Activate(app);
 			string wizard = app.CurrentPane.ID;
-			Click(app.CurrentPane, "skip.button");
+			(inWizard ?? (wizardPane => Click(wizardPane, "skip.button")))(app.CurrentPane);
 			Click(app.CurrentPane, "next.button");
 			string menu = app.CurrentPane.ID;
 			string saved = (string)RegisterOperation.CurrentUser_GetRegisterValue(user, "bFirstRun", null);
@@ -266,8 +284,7 @@ public class StartTests
 	{
 		new HiPerfTimer();
 		HiPerfTimer.theTimer.Start();
-		// The program's skin is engine 0 of the process, and SOLDANEX.exe its entry assembly.
-		typeof(ResourceManager).GetField("skinEngineIndex", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+		// The program's skin is engine 0, whichever ResourceManager came before, and SOLDANEX.exe its entry assembly.
 		// A back history of its own: an earlier start's panes, kept there for Back, are gone with it.
 		BackManager.theBackManager = (BackManager)Activator.CreateInstance(typeof(BackManager), true);
 		SOLDANEXApp app = new SOLDANEXApp(args ?? new string[0]);
