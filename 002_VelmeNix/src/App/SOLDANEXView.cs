@@ -312,7 +312,7 @@ namespace VelmeNix.App
             
 				//If a state timer exists when a mouse event occurs 
 				//(either move or click) the current timer should be
-				//discarded. Note: Fix for defect 13154.
+				//discarded.
 				if(null != stateTimer)
 				{
 					stateTimer.Dispose();
@@ -341,7 +341,7 @@ namespace VelmeNix.App
 				Point curPoint = new Point(e.X, e.Y);
 				//If mouse is not inside the transPane rectangle then
 				//check to see if the cursor is sitting inside of the
-				//control button pane.  This is for Bug 13154 (MS). Create
+				//control button pane. Create
 				//a one-shot after 5 seconds which will enlarge everything.
 				if (!transPane.ClientRect.Contains(curPoint) &&
 					!controlPane.ClientRect.Contains(curPoint))
