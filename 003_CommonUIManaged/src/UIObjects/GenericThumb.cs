@@ -69,7 +69,7 @@ namespace CommonUIManaged.UIObjects
 			{
 				// mp3, wmv, wma etc files cannot be loaded as bitmaps, use the shell icon instead
 				SHFILEINFO shinfo = new SHFILEINFO();
-                Win32.SHGetFileInfo(Filename, 0, ref shinfo, (uint)Marshal.SizeOf(shinfo), 0x100);
+                Win32.SHGetFileInfo(Filename, 0, ref shinfo, (uint)Marshal.SizeOf(shinfo), Win32.SHGFI_ICON);
                 Icon Icon = Icon.FromHandle(shinfo.hIcon);
                 img = Icon.ToBitmap();
                 Icon.Dispose();
