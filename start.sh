@@ -6,7 +6,7 @@
 set -e
 dir="$(cd "$(dirname "$0")" && pwd)/out"
 if [ ! -f "$dir/SOLDANEX.exe" ]; then
-	echo "SOLDANEX.exe is not built yet: run 'dotnet build 001_SOLDANEX' first." >&2
+	echo "SOLDANEX.exe is not built yet: run 'dotnet build SOLDANEX' first." >&2
 	exit 1
 fi
 export MONO_REGISTRY_PATH="$dir/registry"
