@@ -105,27 +105,11 @@ namespace SOLDANEX.Controls
 		protected void OnItemClicked(object sender, EventArgs e)
 		{
 			// Buttons exist only for handled keys, so the selected index is mapped to its key index.
-			int iSel = KeyIndexOfButton(SelectedIndex);
+			int iSel = PluginList.KeyIndexOfButton(m_keys, SelectedIndex);
 			LocationKey	key = m_keys[iSel] as LocationKey;
 			PlugInDll	plugin = m_plugins[iSel] as PlugInDll;
 			SOLDANEXApp.theSOLDANEXApp.SOLDANEXPluginApp.LoadPlugin(plugin, key, null);
 
-		}
-
-		private int KeyIndexOfButton(int iButton)
-		{
-			int iHandled = 0;
-			for (int i = 0; i < m_keys.Count; ++i)
-			{
-				LocationKey k = m_keys[i] as LocationKey;
-				if (k != null && k.Handled)
-				{
-					if (iHandled == iButton)
-						return i;
-					++iHandled;
-				}
-			}
-			return iButton;
 		}
 
 		protected void	OnItemSelected(object	sender, EventArgs e)

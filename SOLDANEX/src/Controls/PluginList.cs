@@ -98,21 +98,31 @@ namespace SOLDANEX.Controls
 		{
 
 			// The selected index counts handled keys only; map it to the index of both parallel lists.
-			int iSel = SelectedIndex;
-			int iVisible = -1;
-			for (int i = 0; i < m_keys.Count; ++i)
-			{
-				if (((LocationKey)m_keys[i]).Handled && ++iVisible == iSel)
-				{
-					iSel = i;
-					break;
-				}
-			}
+			int iSel = KeyIndexOfButton(m_keys, SelectedIndex);
             PlugInDll plugin = m_plugins[iSel] as PlugInDll;
 			LocationKey	key = m_keys[iSel] as LocationKey;
 			SOLDANEXApp.theSOLDANEXApp.SOLDANEXPluginApp.LoadPlugin(plugin, key, null);
 
 
+		}
+
+		/// <summary>
+		/// Buttons exist only for handled keys: the index of the key behind button iButton.
+		/// </summary>
+		internal static int KeyIndexOfButton(ArrayList keys, int iButton)
+		{
+			int iHandled = 0;
+			for (int i = 0; i < keys.Count; ++i)
+			{
+				LocationKey k = keys[i] as LocationKey;
+				if (k != null && k.Handled)
+				{
+					if (iHandled == iButton)
+						return i;
+					++iHandled;
+				}
+			}
+			return iButton;
 		}
 
 	}
