@@ -166,4 +166,14 @@ public class EngineTests
 
 		Assert.Equal(new[] { false, false, true }, added);
 	}
+
+	/// <summary>A plug-in file that a page downloads replaces the installed one only when its version is higher.</summary>
+	[Fact]
+	public void APlugInFileReplacesTheInstalledOneOnlyWhenItsVersionIsHigher()
+	{
+		OpenApp();
+		Plugins plugins = new Plugins();
+		Assert.True(plugins.IsSecondVersionHigher("9.0", "10.0"));
+		Assert.False(plugins.IsSecondVersionHigher("10.0", "9.0"));
+	}
 }

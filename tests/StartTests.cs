@@ -197,6 +197,27 @@ public class StartTests
 		Assert.Equal(new[] { "Guide", "browser.pane", page }, seen.Skip(4).Take(3));
 	}
 
+	/// <summary>
+	/// A song queued (as a page's script queues one) whose file has gone from the disk, then paused from the control
+	/// bar: the player's paused state (2) reaches the bar as Experience.State.Playing, whose pause button a track of no
+	/// size leaves disabled.
+	/// </summary>
+	[Fact]
+	public void ASongWhoseFileIsGoneQueuedAndPausedLeavesTheControlBarsPauseDisabled()
+	{
+		string gone = Path.Combine(Path.GetTempPath(), "gone-" + Guid.NewGuid().ToString("N") + ".mp3");
+		string[] seen = Start(dir => { }, app =>
+		{
+			// The audio player is made on first use, as in a process of its own: not the one of an earlier start here.
+			D3DApp.Player = null;
+			app.CurrentState.AddSongToQueue(gone);
+			ControlPane bar = ((SOLDANEXView)app.View).ControlPane;
+			Click(bar, "transport.pause");
+			return new[] { bar["transport.pause"].Visible + " " + bar["transport.pause"].Enabled };
+		});
+		Assert.Equal("True False", seen[4]);
+	}
+
 	/// <summary>The pointer moved to the middle of the window, away from the bars, and the move handed to the view.</summary>
 	static void MoveMouse(SOLDANEXApp app, int offset)
 	{

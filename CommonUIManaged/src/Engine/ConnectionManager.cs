@@ -277,14 +277,15 @@ namespace CommonUIManaged.Engine
 							}
 						}
 					}
-					// Removes the archive and rebuilds the service proxy only when all entries
-					// were processed. Any exception leaves m_service null.
+					// Removes the archive only when all entries were processed. The service proxy
+					// is rebuilt in either case, so a failed update leaves the service usable.
 					zip.Close();
 					File.Delete(m_path);
 					CreateObjRef();
 				} 
 				catch(Exception) 
 				{
+					CreateObjRef();
 				}
 			}
 			threadPtr = null;

@@ -226,10 +226,10 @@ namespace CommonUIManaged.Engine
 					FileInfo info = new FileInfo(FileName);		
 					return info.Length;
 				}
-				catch (System.NotSupportedException)
+				catch (System.Exception e) when (e is System.NotSupportedException || e is IOException)
 				{
-					// Without a readable file, the size is estimated as 44100 samples per second
-					// times 4 bytes, e.g. 180 s gives 31,752,000 bytes.
+					// Without a readable file, such as one that is gone, the size is estimated as
+					// 44100 samples per second times 4 bytes, e.g. 180 s gives 31,752,000 bytes.
 					double dblSize = DurationTime * 44100 * 4; 
 					return (long)dblSize; 
 				}

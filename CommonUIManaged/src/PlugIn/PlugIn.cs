@@ -309,15 +309,17 @@ namespace CommonUIManaged.PlugIn
 		public virtual bool IsSecondVersionHigher( string strVersion, string strVersionComp )
 		{
 			bool result = false;
+			Version version, versionComp;
 			// Returns true when strVersionComp is non-empty and either strVersion is null or
-			// empty, or strVersion sorts before it as a plain string. The comparison is textual,
-			// so "10.0" sorts before "9.0".
+			// empty, or strVersion is lower. Versions of numbers and dots compare by number, so
+			// "9.0" is lower than "10.0"; other versions compare as plain strings.
 			if( strVersionComp != null && strVersionComp.CompareTo("") != 0 )
 			{
 				// Installed plugin has empty version
 				if( strVersion != null && strVersion.CompareTo("") != 0 )
 				{
-					if ( strVersion.CompareTo( strVersionComp)< 0)
+					if ( Version.TryParse( strVersion, out version ) && Version.TryParse( strVersionComp, out versionComp ) ?
+						version < versionComp : strVersion.CompareTo( strVersionComp)< 0)
 					{
 						result = true;
 					}

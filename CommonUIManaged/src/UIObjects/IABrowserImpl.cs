@@ -330,15 +330,14 @@ namespace CommonUIManaged.UIObjects
                     D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = Player.ePP_IDLE;
                     break;
                 case RouterFrameWorkHandler.IA_PLAY_STATE.gcPlayState_Playing:
-                     D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = Player.ePP_IDLE;
+                     D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = Player.ePP_PLAY;
                     // Captions are reapplied on every entry into playing, so a change to the
                     // setting or to mute takes effect on the next play.
                     InitializeClosedCaption();
                     break;
-                // Paused maps to ePP_PLAY and playing to ePP_IDLE; the values follow the code as
-                // written.
+                // Paused shows as idle, so the remote's play/pause key resumes it.
                 case RouterFrameWorkHandler.IA_PLAY_STATE.gcPlayState_Paused:
-                     D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = Player.ePP_PLAY;
+                     D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = Player.ePP_IDLE;
                     break;
                 case RouterFrameWorkHandler.IA_PLAY_STATE.gcPlayState_Stopped:
                     D3DApp.theApp.CurrentState.SOLDANEXExperience.PlayState = Player.ePP_STOP;

@@ -159,7 +159,7 @@ namespace CommonUIManaged.UIObjects
 			this.YesBtn.HoverImage = MessageBoxExParam.BtnFocus;
             this.YesBtn.UpImage = MessageBoxExParam.BtnFocus;
             this.YesBtn.DownImage = MessageBoxExParam.BtnDown;
-			this.YesBtn.DialogResultValue = DialogResult.OK;
+			this.YesBtn.DialogResultValue = DialogResult.Yes;
             this.YesBtn.DefaultEventLabelAppearance();
 			this.YesBtn.OnLableSelectedByMouse+=new EventLabel.SelectLabelEvent(OKBtn_OnLableSelectedByMouse);
 
@@ -180,7 +180,7 @@ namespace CommonUIManaged.UIObjects
 			this.NoBtn.HoverImage = MessageBoxExParam.BtnFocus;
             this.NoBtn.UpImage = MessageBoxExParam.BtnFocus;
             this.NoBtn.DownImage = MessageBoxExParam.BtnDown;
-			this.NoBtn.DialogResultValue = DialogResult.OK;
+			this.NoBtn.DialogResultValue = DialogResult.No;
             this.NoBtn.DefaultEventLabelAppearance();
 			this.NoBtn.OnLableSelectedByMouse+=new EventLabel.SelectLabelEvent(OKBtn_OnLableSelectedByMouse);
 			// 
@@ -200,7 +200,7 @@ namespace CommonUIManaged.UIObjects
             this.Cancel.HoverImage = MessageBoxExParam.BtnFocus;
             this.Cancel.UpImage = MessageBoxExParam.BtnFocus;
             this.Cancel.DownImage = MessageBoxExParam.BtnDown;
-			this.Cancel.DialogResultValue = DialogResult.OK;
+			this.Cancel.DialogResultValue = DialogResult.Cancel;
             this.Cancel.DefaultEventLabelAppearance();
 			this.Cancel.OnLableSelectedByMouse+=new EventLabel.SelectLabelEvent(OKBtn_OnLableSelectedByMouse);
 
@@ -275,6 +275,12 @@ namespace CommonUIManaged.UIObjects
 			MessageBoxExParam.Text = text;
 			MessageBoxExParam.Caption = caption;
 			MessageBoxExParam.Style = style;
+			// A timer of an earlier Show is dropped, so that it cannot fire into this dialog.
+			if(m_timer != null)
+			{
+				m_timer.Dispose();
+			}
+			m_timer = null;
 			// m_timeout is in seconds and 0 disables the timeout. For example, 5 gives a due time
 			// of 5000 ms, and a period of -1 makes the timer fire only once.
 			if(MessageBoxExParam.m_timeout != 0)
@@ -296,12 +302,15 @@ namespace CommonUIManaged.UIObjects
 		}
 
 		/// <summary>
-		/// Runs on a thread-pool thread. It only sets Result to Abort and releases the timer. It
-		/// does not touch the form.
+		/// Runs on a thread-pool thread. It sets Result to Abort, unless the dialog is closed or
+		/// already answered, and releases the timer. It does not touch the form.
 		/// </summary>
 		private static void TimerProc(object stateInfo) 
 		{
-			Result = DialogResult.Abort;
+			if(ms_frm != null && ms_frm.DialogResult == DialogResult.None)
+			{
+				Result = DialogResult.Abort;
+			}
 			if(MessageBoxEx.m_timer != null)
 			{
 				MessageBoxEx.m_timer.Dispose();
@@ -311,11 +320,19 @@ namespace CommonUIManaged.UIObjects
 
 		/// <summary>
 		/// ms_frm must be non-null here, or Close throws. The form is closed and disposed before
-		/// the thread is checked, and the thread is aborted only if it is still running.
+		/// the thread is checked, and the thread is aborted only if it is still running. While
+		/// ms_oThread shows the dialog, the form is closed on that thread, which owns it.
 		/// </summary>
 		public static void CloseForm()
 		{
-			ms_frm.Close();
+			if(ms_frm.IsHandleCreated && ms_oThread.IsAlive)
+			{
+				ms_frm.Invoke(new MethodInvoker(ms_frm.Close));
+			}
+			else
+			{
+				ms_frm.Close();
+			}
             
 			Thread.Sleep(100);
 			ms_frm.Dispose();

@@ -152,13 +152,13 @@ namespace CommonUIManaged.UIObjects
                 if (s_H.Length > 0)
                 {
                     m_siblingH = new TextureSibling(m_parentBitmap);
-                    m_siblingH.SetTextureValue(ResourceManager.theResourceManager.GetImage(m_parentBitmap.Assembly,s_H));
+                    m_siblingH.Texture = ResourceManager.theResourceManager.GetImage(m_parentBitmap.Assembly,s_H);
                     m_siblingH.ImageName = s_H;
                 }
                 if (s_V.Length > 0)
                 {
 					m_siblingV = new TextureSibling(m_parentBitmap);
-                    m_siblingV.SetTextureValue(ResourceManager.theResourceManager.GetImage(m_parentBitmap.Assembly,s_V));
+                    m_siblingV.Texture = ResourceManager.theResourceManager.GetImage(m_parentBitmap.Assembly,s_V);
                     m_siblingV.ImageName = s_V;
                 }
             }
@@ -171,10 +171,20 @@ namespace CommonUIManaged.UIObjects
 			}
 			set
 			{
-				// The old texture and the textures of the old siblings are released before the new
-				// one is counted. New sibling objects are built whenever the new texture names
-				// siblings.
+				// The old texture and the textures of the old siblings are released, and the old
+				// siblings with their buffers dropped, before the new one is counted. New sibling
+				// objects are built whenever the new texture names siblings.
 				ReleaseTexture();
+				if(m_siblingH != null)
+				{
+					m_siblingH.ReleaseVertexes();
+				}
+				if(m_siblingV != null)
+				{
+					m_siblingV.ReleaseVertexes();
+				}
+				m_siblingH = null;
+				m_siblingV = null;
                 this.m_texture = value;
                 if (m_texture != null)
                 {
@@ -920,8 +930,8 @@ namespace  CommonUIManaged.Utility
             {
                 // The entry point is called through a P/Invoke method built at run time. The DLL
                 // path is known only then, so a static DllImport cannot name it.
-                InvokeDllFunc(path, entrypoint);
-                registered = true;
+                // DllRegisterServer returns an HRESULT, which is negative on failure.
+                registered = (int)InvokeDllFunc(path, entrypoint) >= 0;
                 return registered;
 
             }
@@ -1018,11 +1028,12 @@ namespace CommonUIManaged.Utility
 
         public static void ShellOpenFile(string strUrl)
         {
-            // An empty path is skipped. The file opens with show command 0 and no owner window.
+            // An empty path is skipped. The file opens shown normally (show command 1) with no
+            // owner window.
             if (strUrl != "")
             {
                 IntPtr hWnd = (IntPtr)0;
-                ShellExecute(hWnd, "open", strUrl, "", "", 0);
+                ShellExecute(hWnd, "open", strUrl, "", "", 1);
             }
         }
    }
@@ -1139,7 +1150,7 @@ namespace CommonUIManaged.Utility
 			// empty.
 			if(pidlBrowse == IntPtr.Zero)
 			{
-				Marshal.FreeHGlobal(pidlRoot);
+				Marshal.FreeCoTaskMem(pidlRoot);
 				return DialogResult.Cancel;
 			}
 			
@@ -1149,8 +1160,8 @@ namespace CommonUIManaged.Utility
 			StringBuilder sPathFile = new StringBuilder(256);
 			SHGetPathFromIDList(pidlBrowse,sPathFile);
 			_strFullname = sPathFile.ToString();
-			Marshal.FreeHGlobal(pidlRoot);
-			Marshal.FreeHGlobal(pidlBrowse);
+			Marshal.FreeCoTaskMem(pidlRoot);
+			Marshal.FreeCoTaskMem(pidlBrowse);
 
 			return DialogResult.OK;
 		} // ShowDialog
